@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or members, and its constructor does nothing.
+/// </summary>
+public class GamePrefsManager
+{
+    public GamePrefsManager()
+    {}
+}

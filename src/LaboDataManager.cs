@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty singleton that declares no state or members.
+/// </summary>
+public class LaboDataManager : Singleton<LaboDataManager>
+{
+}
