@@ -281,7 +281,7 @@ public class GameRoot : MonoBehaviour {
 		var model = new QuestsStartApiModel();
 		var param = new QuestsStartApiModel.Parameter();
 		param.questMapId = Singleton<GlobalGameData>.I.currentQuestMapId;
-		Singleton<NetworkManager>.I.Request(model.url, param, (ret) => {
+		Singleton<NetworkManager>.I.Request<QuestsStartApiModel.Parameter, QuestsStartApiModel>(model.url, param, (ret) => {
 			// リトライ表示
 			var isSuccess = NetworkUtil.ErrorType.SUCCESS == NetworkUtil.CheckErrorCode(ret.error.errorCode);
 			if (!isSuccess) {
@@ -339,7 +339,7 @@ public class GameRoot : MonoBehaviour {
 		// collection if the quest ended early.
 		param.insectHashes = gameProgressUI.GetInsectHashes();
 		param.itemHashes = gameProgressUI.GetDropItemHashes();
-		Singleton<NetworkManager>.I.Request(model.url, param, (ret) => {
+		Singleton<NetworkManager>.I.Request<QuestsFinishApiModel.Parameter, QuestsFinishApiModel>(model.url, param, (ret) => {
 			// リトライ表示
 			var isSuccess = NetworkUtil.ErrorType.SUCCESS == NetworkUtil.CheckErrorCode(ret.error.errorCode);
 			if (!isSuccess) {
@@ -376,7 +376,7 @@ public class GameRoot : MonoBehaviour {
 		var param = new QuestsGreetApiModel.Parameter();
 		param.questMapId = Singleton<GlobalGameData>.I.currentQuestMapId;
 		param.targetUserId = targetUserId;
-		Singleton<NetworkManager>.I.Request(model.url, param, (ret) => {
+		Singleton<NetworkManager>.I.Request<QuestsGreetApiModel.Parameter, QuestsGreetApiModel>(model.url, param, (ret) => {
 			// リトライ表示
 			var isSuccess = NetworkUtil.ErrorType.SUCCESS == NetworkUtil.CheckErrorCode(ret.error.errorCode);
 			if (!isSuccess) {

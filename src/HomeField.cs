@@ -308,7 +308,7 @@ public class HomeField : MonoBehaviour {
   private OptionsDialog CreateOptionsDialog() {
     var optionsDialog = ObjectUtil.CreateObjectFromPath<OptionsDialog>("Prefabs/Home/OptionsDialog", this.transform);
     // The restore option is only offered on iOS.
-    bool createRestore = (AppDef.GetOsType() == AppDef.OsType.IOS) ? true : false;
+    bool createRestore = (AppDef.GetOsType() == AppDef.OS_TYPE_IOS) ? true : false;
     optionsDialog.Initialize(createRestore);
     optionsDialog.OpenDialog();
     optionsDialog.onClickRestore = () => {
