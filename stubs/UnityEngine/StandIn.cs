@@ -48,6 +48,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object, timer and coroutine (tests start each case from nothing).</summary>
 		public static void Reset()
 		{
+			foreach (GameObject root in s_Roots.ToArray()) root.DestroyNow();
 			s_Roots.Clear(); s_DestroyQueue.Clear(); s_Timed.Clear(); s_Routines.Clear(); InFlight.Clear();
 			s_PendingScene = null; s_PendingOp = null; CurrentScene = null;
 			OpenedUrls.Clear(); LogLines.Clear();
@@ -447,8 +448,7 @@ namespace UnityEngine
 					var w = (WebViewObject)c;
 					if (w.visibility) yield return "web view: " + w.url;
 				}
-			foreach (string url in OpenedUrls) yield return "opened: " + url;
-			OpenedUrls.Clear();
+			if (OpenedUrls.Count > 0) yield return "opened: " + OpenedUrls[OpenedUrls.Count - 1];
 		}
 	}
 
