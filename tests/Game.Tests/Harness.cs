@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +53,24 @@ public static class Play
 		UserPrefsManager.SaveReviewRequest(0);
 		UserPrefsManager.SaveMissionTutorial(0);
 		UnityEngine.Analytics.Analytics.Events.Clear();
+	}
+
+	/// <summary>
+	/// A player registered on the server stand-in (as the Introduction does), whose token and tutorial
+	/// status are then saved as the game saves them. From 999 on, the server also has the tutorial done.
+	/// </summary>
+	public static GameServer.PlayerState NewPlayer(int tutorialStatus = 999, string name = "テスト")
+	{
+		using var http = new HttpClient();
+		HttpResponseMessage reply = http.PostAsync("http://127.0.0.1:" + Server.Port + "/json/users/register", new StringContent("{}")).Result;
+		string token = reply.Headers.GetValues(NetworkDef.TOKENKEY).First();
+		GameServer.PlayerState state = Server.FindByToken(token);
+		if (tutorialStatus >= 999)
+		{
+			lock (Server.Lock) { state.TutorialCompleted = true; state.User.name = name; }
+		}
+		Fresh(token, tutorialStatus);
+		return state;
 	}
 
 	/// <summary>Loads Boot and runs until the scene settles on sceneName.</summary>
