@@ -1,7 +1,7 @@
 // Stand-in for the iTween plug-in: each call adds a tween component to the target that, every frame
 // after "delay", moves the value linearly from its current (or "from") value to the target over
 // "time", sending "onstart", "onupdate" and "oncomplete" by name to their targets. "looptype" loop
-// and pingpong repeat and never complete.
+// and pingpong repeat and never complete. A new tween replaces a running one of the same kind.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
 	Kind kind;
 	Hashtable args;
 	float delay, duration, elapsed;
-	bool started, local;
+	bool started, local, replaced;
 	string loopType = "none";
 	Vector3 from, to;
 	object valueFrom, valueTo;
@@ -37,6 +37,9 @@ public class iTween : MonoBehaviour
 	{
 		var table = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		foreach (DictionaryEntry e in args) table[e.Key] = e.Value;
+		// A new tween replaces a running one of the same kind on the target.
+		foreach (iTween running in target.GetComponentsInChildren<iTween>(true))
+			if (running.gameObject == target && running.kind == kind) { running.replaced = true; Destroy(running); }
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.args = table;
@@ -49,6 +52,7 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
+		if (replaced) return;
 		if (elapsed + Time.deltaTime < delay) { elapsed += Time.deltaTime; return; }
 		if (!started) { Begin(); }
 		elapsed += Time.deltaTime;
