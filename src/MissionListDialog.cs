@@ -107,11 +107,12 @@ public class MissionListDialog : Dialog {
 	}
 
 	/// <summary>
-	/// Only gacha reward rows are searched; the removed row stays in gachaRewardListItems.
+	/// Only gacha reward rows are searched; the removed row also leaves gachaRewardListItems.
 	/// </summary>
 	public void DeleteMissionRewardList(int missionRewardId) {
 		foreach (MissionGachaRewardListItem item in gachaRewardListItems) {
 			if (item.missionRewardModel.id == missionRewardId) {
+				gachaRewardListItems.Remove (item);
 				Destroy (item.gameObject);
 				break;
 			}
@@ -209,7 +210,7 @@ public class MissionListDialog : Dialog {
 	/// Gacha rewards (type 2) come before item rewards (type 1); other types get no row.
 	/// </summary>
 	private void CreateRewardListItems() {
-		RectTransform contentTrans = missionListContentObj.GetComponent<RectTransform> ();
+		RectTransform contentTrans = rewardListContentObj.GetComponent<RectTransform> ();
 		contentTrans.localPosition = new Vector3 (0, -700, 0);
 		RectTransform dialogBgTrans = dialogBgObj.GetComponent<RectTransform>();
 

@@ -38,7 +38,9 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable = true;
+		[SerializeField] bool m_Interactable = true;
+		// As uGUI's setter, which reaches gameObject: a destroyed widget throws.
+		public bool interactable { get { return m_Interactable; } set { if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); m_Interactable = value; } }
 		public Image image { get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); } set { } }
 	}
 

@@ -711,6 +711,9 @@ namespace UnityEngine
 		public Dictionary<string, string> responseHeaders { get { return isDone ? m_Headers : new Dictionary<string, string>(); } }
 		public void Dispose() { StandIn.InFlight.Remove(this); }
 	}
+
+	/// <summary>Thrown, as Unity does, when a script uses a destroyed object.</summary>
+	public class MissingReferenceException : SystemException { public MissingReferenceException(string message) : base(message) { } }
 }
 
 // The game imports these namespaces without using a member of them.
