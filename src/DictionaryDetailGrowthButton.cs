@@ -64,9 +64,6 @@ public class DictionaryDetailGrowthButton : MonoBehaviour {
             insectButton.image.color = new Color(0.7f, 0.7f, 0.7f);
             insectButton.interactable = false;
         }
-
-        // This overrides the grey set for the disabled state, so the growth colour always shows.
-        growthImage.color = InsectUtil.GetGrowthColor(growth);
     }
 
     public void SetEnabled(bool isEnabled) {

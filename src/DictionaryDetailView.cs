@@ -121,9 +121,9 @@ public class DictionaryDetailView : MonoBehaviour
 		if (growths.Contains (growth)) {
 			insectImage.sprite = InsectUtil.GetInsectSprite (userDictionaryGroupModel.insect.id, sex, growth, colorId);
 			int index = userDictionaryGroupModel.growths.IndexOf (growth);
-			// The size rate is taken from the male rates for both sexes, indexed by the growth's
+			// The size rate is taken from the selected sex's rates, indexed by the growth's
 			// position in the group's growth list.
-			int rate = userDictionaryGroupModel.maleSizeRates [index];
+			int rate = (sex == 1 ? userDictionaryGroupModel.maleSizeRates : userDictionaryGroupModel.femaleSizeRates) [index];
 			rt.sizeDelta = InsectUtil.GetInsectSize (rate, 3, INSECT_ORIGIN_SIZE);
 		} else {
 			insectImage.sprite = Resources.Load<Sprite> ("Textures/Common/ic_question");

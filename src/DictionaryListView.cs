@@ -98,11 +98,15 @@ public class DictionaryListView : MonoBehaviour
 				}
 			}
 
-			// Gaps in the order get an empty model carrying only the order number, so the row
-			// still shows its number.
+			// Gaps in the order get a placeholder model (insectId 0, no growths) carrying the order
+			// number, so the row still shows its number.
 			if (userDictionaryGroupModel == null) {
 				userDictionaryGroupModel = new UserDictionaryGroupModel ();
 				userDictionaryGroupModel.dictionaryOrder = index;
+				userDictionaryGroupModel.growths = new List<int> ();
+				userDictionaryGroupModel.userDictionary = new UserDictionaryModel ();
+				userDictionaryGroupModel.userDictionary.maleGrowths = new List<int> ();
+				userDictionaryGroupModel.userDictionary.femaleGrowths = new List<int> ();
 			}
 
 			DictionaryListItem item = CreateGachaListItem (index, userDictionaryGroupModel);
