@@ -85,24 +85,27 @@ public static class Play
 
 	public static void Until(Func<bool> condition, string what, float seconds = 60f)
 	{
-		Assert.True(StandIn.RunUntil(condition, seconds), "waited in vain for " + what + "\n" + StandIn.Show());
+		if (!StandIn.RunUntil(condition, seconds)) Assert.Fail("waited in vain for " + what + "\n" + StandIn.Show());
 	}
 
 	/// <summary>A tap on a button wired to method (SendMessage), then a second of frames.</summary>
 	public static void Send(string path, string method, object arg = null)
 	{
-		GameObject go = StandIn.Find(path);
-		Assert.True(go != null, "no object at " + path + "\n" + StandIn.Show());
+		GameObject go = Found(path);
 		go.SendMessage(method, arg);
 		StandIn.RunFor(1f);
 	}
 
 	public static GameObject Find(string path) { return StandIn.Find(path); }
-	public static T Get<T>(string path) where T : Component
+	static GameObject Found(string path)
 	{
 		GameObject go = StandIn.Find(path);
-		Assert.True(go != null, "no object at " + path + "\n" + StandIn.Show());
-		return go.GetComponent<T>();
+		if (go == null) Assert.Fail("no object at " + path + "\n" + StandIn.Show());
+		return go;
+	}
+	public static T Get<T>(string path) where T : Component
+	{
+		return Found(path).GetComponent<T>();
 	}
 	public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
 	public static bool Active(string path) { GameObject go = StandIn.Find(path); return go != null && go.activeInHierarchy; }
