@@ -69,8 +69,8 @@ public class HomeStaminaInfoView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The recover button is enabled unless a stamina product exists and stamina is at least five;
-	/// the final assignment overrides the tutorial check above it.
+	/// The recover button is disabled during the tutorial, and while no stamina product is loaded or
+	/// stamina is at least five.
 	/// </summary>
 	private void UpdateDisplay() {
 		displayedStamina = GetCurrentStamina ();
@@ -79,9 +79,9 @@ public class HomeStaminaInfoView : MonoBehaviour {
 		int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 		if(!TutorialUtil.IsCompleteTutorial()){
 			recoverButton.interactable = false;
+		} else {
+			recoverButton.interactable = Singleton<GlobalGameData>.I.staminaProduct != null && displayedStamina < 5;
 		}
-		
-		recoverButton.interactable = Singleton<GlobalGameData>.I.staminaProduct != null && 5 <= displayedStamina ? false : true;
 	}
 
 	/// <summary>
