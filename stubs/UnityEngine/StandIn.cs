@@ -89,6 +89,7 @@ namespace UnityEngine
 			foreach (GameObject root in s_Roots.ToArray()) if (!root.m_DontDestroy) Object.Destroy(root);
 			FlushDestroy();
 			CurrentScene = name;
+			Log("Scene", name);
 			s_Scenes[name]();
 			op.m_Done = true;
 		}
