@@ -103,6 +103,7 @@ namespace UnityEngine
 			GameTime += DeltaTime;
 
 			List<MonoBehaviour> behaviours = ActiveBehaviours();
+			List<Routine> routines = s_Routines.ToList(); // as in Unity, one started or yielding during this frame resumes next frame
 			foreach (MonoBehaviour mb in behaviours)
 				if (!mb.m_Started && mb.m_Awoken && mb.enabled && mb && mb.gameObject.activeInHierarchy) { mb.m_Started = true; Guard(() => CallByName(mb, "Start", null, true, true)); }
 			foreach (MonoBehaviour mb in behaviours)
@@ -113,7 +114,7 @@ namespace UnityEngine
 				s_Timed.Remove(t);
 				Guard(t.action);
 			}
-			foreach (Routine r in s_Routines.ToList()) if (s_Routines.Contains(r) && Ready(r)) Guard(() => Advance(r), r);
+			foreach (Routine r in routines) if (s_Routines.Contains(r) && Ready(r)) Guard(() => Advance(r), r);
 			foreach (MonoBehaviour mb in behaviours)
 				if (mb.m_Started && mb.enabled && mb && mb.gameObject.activeInHierarchy) Guard(() => CallByName(mb, "LateUpdate", null, true));
 
