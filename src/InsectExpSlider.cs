@@ -15,6 +15,7 @@ public class InsectExpSlider : MonoBehaviour {
 	private int addExp;
 	private int currentLevel;
 	private InsectLevelModel targetInsectLevelModel;
+	private int segmentBeforeExp;
 
 	public Action<UserInsectModel> onCompleteUpdate;
 	public Action<int> onLevelUp;
@@ -51,6 +52,7 @@ public class InsectExpSlider : MonoBehaviour {
 	}
 	
 	public void StartExpGageAnimation(int beforeExp, int afterExp) {
+		segmentBeforeExp = beforeExp;
 		iTween.ValueTo (
 			gameObject,
 			iTween.Hash (
@@ -74,12 +76,12 @@ public class InsectExpSlider : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reaching the level's requirement consumes that exp from addExp and raises the level; the
-	/// caller must call ContinueUpdateGage to go on.
+	/// Reaching the level's requirement takes the exp this segment added off addExp and raises the
+	/// level; the caller must call ContinueUpdateGage to go on.
 	/// </summary>
 	private void OnCompleteUpdateExpGageAnimation(int value) {	
 		if (targetInsectLevelModel != null && targetInsectLevelModel.exp <= value) {
-			addExp -= targetInsectLevelModel.exp;
+			addExp -= value - segmentBeforeExp;
 			currentLevel++;
 			if (onLevelUp != null) {
 				onLevelUp (currentLevel);

@@ -412,7 +412,7 @@ namespace UnityEngine
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine("scene: " + CurrentScene + "  time: " + GameTime.ToString("0.0") + "s");
-			IEnumerable<GameObject> tops = path == null ? s_Roots : new[] { FindPath(path) }.Where(g => g != null);
+			IEnumerable<GameObject> tops = path == null ? s_Roots : new[] { Find(path) }.Where(g => g != null);
 			foreach (GameObject go in tops) Describe(go, 0, includeInactive, sb);
 			foreach (string media in Media()) sb.AppendLine(media);
 			return sb.ToString();
