@@ -21,7 +21,8 @@ public static class Player
 			{
 				var common = new GameObject("CommonObjects");
 				common.AddComponent<UnDestroyObject>();
-				Child<SceneManager>(common);
+				// The loading overlay waits hidden until a scene change shows it.
+				foreach (Transform overlay in Child<SceneManager>(common).transform) overlay.gameObject.SetActive(false);
 				Child<SoundManager>(common);
 				Child<NetworkManager>(common);
 				Child<GlobalGameData>(common);
