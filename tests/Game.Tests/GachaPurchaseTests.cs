@@ -1,5 +1,5 @@
 // Issue 5's jobs: the gacha list and its ticket, movie and paid draws, stamina recovery, left-over
-// purchases and Evolve's interstitial ad, with the billing stand-in declining unless a test approves.
+// purchases, with the billing stand-in declining unless a test approves.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -164,21 +164,6 @@ public class GachaPurchaseTests
 		Assert.Equal(1, Receipts(p, Gacha));
 		Assert.Single(StandInStore.Current.Confirmed);
 		Assert.Equal(0, UserPrefsManager.GetTargetGachaId());
-		Play.NoExceptions();
-	}
-
-	[Fact]
-	public void EvolveShowsTheInterstitialAndStillOffersOk()
-	{
-		Home(setup: x => x.Insects.ForEach(i => i.level = 5));
-		Play.Send("HomeInsect", "OnClickInsect");
-		Play.Send("UserInsectInfoView", "OnClickEvolveButton");
-		int shown = AdstirInterstitial.Shown;
-		Play.Send("EvolveDialog", "OnClickEvolveButton");
-		Play.Until(() => Play.Active("EvolveAnimationDialog/okButton"), "the OK button");
-		Assert.Equal(shown + 1, AdstirInterstitial.Shown);
-		Play.Send("EvolveAnimationDialog", "OnClickOKButton");
-		Assert.Null(Play.Find("EvolveAnimationDialog"));
 		Play.NoExceptions();
 	}
 

@@ -220,7 +220,7 @@ public class InsectCareTests
 	}
 
 	[Fact]
-	public void EvolveAfterTheTutorialShowsTheInterstitialAndOkStillAppliesIt()
+	public void EvolveAfterTheTutorialShowsTheInterstitialAndOkStillAppliesIt() // also issue 5's job: the evolve ad
 	{
 		var p = Play.NewPlayer();
 		Set(p, () => Slot(p, 0).level = 5);
