@@ -31,7 +31,7 @@ namespace UnityEngine
 		static AsyncOperation s_PendingOp;
 		internal static readonly List<WWW> InFlight = new List<WWW>();
 
-		class Timed { public float at; public Action action; public MonoBehaviour owner; }
+		class Timed { public float at; public Action action; }
 		static readonly List<Timed> s_Timed = new List<Timed>();
 
 		class Routine
@@ -156,8 +156,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static void Schedule(float seconds, Action action, MonoBehaviour owner = null) { s_Timed.Add(new Timed { at = GameTime + seconds, action = action, owner = owner }); }
-		internal static void CancelInvokes(MonoBehaviour owner) { s_Timed.RemoveAll(t => t.owner == (object)owner); }
+		internal static void Schedule(float seconds, Action action) { s_Timed.Add(new Timed { at = GameTime + seconds, action = action }); }
 
 		// ---- objects ----
 
@@ -365,7 +364,6 @@ namespace UnityEngine
 		{
 			foreach (Routine r in s_Routines.Where(r => r.owner == (object)owner && (name == null || r.name == name)).ToList()) Finish(r);
 		}
-		internal static void StopCoroutine(Coroutine c) { foreach (Routine r in s_Routines.Where(r => r.handle == c).ToList()) Finish(r); }
 
 		// ---- what is on screen ----
 

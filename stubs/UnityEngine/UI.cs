@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour, IShown
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public virtual string Describe() { return color.a == 0f ? "(transparent)" : null; }
 	}
@@ -19,8 +18,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public void SetNativeSize() { }
 		public override string Describe()
 		{
 			string d = sprite != null ? "[image " + sprite.name + "]" : null;
@@ -32,7 +29,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 		public override string Describe() { return "\"" + text + "\"" + (color.a == 0f ? " (transparent)" : ""); }
 	}
 

@@ -18,9 +18,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
 	public class Object
 	{
 		private string m_Name = "";
@@ -53,8 +50,6 @@ namespace UnityEngine
 			StandIn.QueueDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-
 		internal virtual void DestroyNow() { m_Destroyed = true; }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -63,15 +58,13 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)CloneOf(original, Vector3.zero, Quaternion.identity, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return CloneOf(original, position, rotation, true); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)CloneOf(original, position, rotation, true); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)CloneOf(original, position, rotation); }
 
-		static Object CloneOf(Object original, Vector3 position, Quaternion rotation, bool place)
+		static Object CloneOf(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;
-			GameObject clone = GameObject.Clone(go, position, rotation, place);
+			GameObject clone = GameObject.Clone(go, position, rotation);
 			if (original is GameObject) return clone;
 			return clone.GetComponent(original.GetType());
 		}
@@ -95,7 +88,6 @@ namespace UnityEngine
 		internal bool m_Placeholder;  // blank placeholder (or its clone): GetComponent<T> adds a missing T
 		private readonly RectTransform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
@@ -202,7 +194,7 @@ namespace UnityEngine
 
 		// Instantiate: copies the hierarchy and every component's serialized fields, pointing references
 		// inside the copied hierarchy at their copies.
-		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation, bool place)
+		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = CopyTree(original, null, map);
@@ -210,7 +202,8 @@ namespace UnityEngine
 			clone.m_Placeholder = original.m_Placeholder;
 			foreach (var pair in map)
 				if (pair.Key is Component src && !(src is Transform)) StandIn.CopyFields(src, (Component)pair.Value, map);
-			if (place) { clone.transform.localPosition = position; clone.transform.localRotation = rotation; }
+			clone.transform.localPosition = position;
+			clone.transform.localRotation = rotation;
 			StandIn.AddRoot(clone);
 			if (clone.activeInHierarchy) StandIn.Activate(clone);
 			return clone;
@@ -248,7 +241,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
 
 		internal override void DestroyNow()
 		{
@@ -268,7 +260,6 @@ namespace UnityEngine
 	{
 		internal bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -284,8 +275,6 @@ namespace UnityEngine
 	{
 		internal bool m_Done;
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -301,11 +290,7 @@ namespace UnityEngine
 			return StandIn.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { StandIn.StopCoroutines(this, methodName); }
-		public void StopCoroutine(Coroutine routine) { StandIn.StopCoroutine(routine); }
-		public void StopAllCoroutines() { StandIn.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { StandIn.Schedule(time, () => { if (this) StandIn.CallByName(this, methodName, null, true); }, this); }
-		public void CancelInvoke() { StandIn.CancelInvokes(this); }
-		public static void print(object message) { Debug.Log(message); }
+		public void Invoke(string methodName, float time) { StandIn.Schedule(time, () => { if (this) StandIn.CallByName(this, methodName, null, true); }); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -363,9 +348,6 @@ namespace UnityEngine
 			m_Parent.m_Children.Remove(this);
 			m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
 		public Transform Find(string path)
 		{
@@ -385,7 +367,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 		internal override void CopyFrom(Transform src)
 		{
@@ -398,9 +379,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
@@ -413,8 +391,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ")"; }
 	}
 
@@ -424,7 +400,6 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -437,8 +412,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		internal static Vector3 Unscale(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		internal static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 		public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")"; }
 	}
@@ -449,7 +422,6 @@ namespace UnityEngine
 		private Vector3 m_Euler;
 		public static Quaternion identity { get { return new Quaternion(); } }
 		public static Quaternion Euler(Vector3 euler) { return new Quaternion { m_Euler = euler }; }
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 		public Vector3 eulerAngles { get { return m_Euler; } set { m_Euler = value; } }
 	}
 
@@ -459,9 +431,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 		public override bool Equals(object o) { return o is Color c && c == this; }
@@ -489,16 +458,6 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 	}
 
 	public static class Random
@@ -507,13 +466,11 @@ namespace UnityEngine
 		public static void InitState(int seed) { s_Random = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
-		public static float value { get { return (float)s_Random.NextDouble(); } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { StandIn.Log("Log", message); }
-		public static void LogWarning(object message) { StandIn.Log("Warning", message); }
 		public static void LogError(object message) { StandIn.Log("Error", message); }
 	}
 
@@ -521,9 +478,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return StandIn.DeltaTime; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
-		public static float time { get { return StandIn.GameTime; } }
-		public static int frameCount { get { return StandIn.FrameCount; } }
-		public static float timeScale = 1f;
 	}
 
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
@@ -536,11 +490,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static string version { get { return "1.0.0"; } }
 		public static void OpenURL(string url) { StandIn.OpenedUrls.Add(url); StandIn.Log("OpenURL", url); }
 		public static void LoadLevel(string name) { StandIn.LoadScene(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { return StandIn.LoadScene(name); }
-		public static void Quit() { StandIn.Log("Quit", ""); }
 	}
 
 	public static class Screen
@@ -553,7 +505,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "StandIn Phone"; } }
 		public static string operatingSystem { get { return "Android OS 10 / API-29"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
 	}
 
 	public class Sprite : Object { }
@@ -585,15 +536,12 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		internal bool m_Playing;
 		internal readonly List<string> m_OneShots = new List<string>();
 		public bool isPlaying { get { return m_Playing; } }
 		public float time;
 		public void Play() { m_Playing = clip != null; time = 0f; }
 		public void Stop() { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
-		public void UnPause() { m_Playing = clip != null; }
 		public void PlayOneShot(AudioClip clip) { if (clip != null) m_OneShots.Add(clip.name); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 	}
@@ -620,14 +568,9 @@ namespace UnityEngine
 		internal static void Reload() { s_Prefs = null; }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out object v) ? System.Convert.ToInt32(v) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.TryGetValue(key, out object v) ? System.Convert.ToSingle(v) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) ? System.Convert.ToString(v) : defaultValue; }
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 		public static void Save()
 		{
 			if (StandIn.PlayerPrefsPath != null) File.WriteAllText(StandIn.PlayerPrefsPath, JsonConvert.SerializeObject(Prefs, Formatting.Indented));
@@ -662,7 +605,6 @@ namespace UnityEngine
 		};
 
 		public static string ToJson(object obj) { return obj == null ? "" : JsonConvert.SerializeObject(obj, s_Settings); }
-		public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_Settings); }
 		public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings); }
 	}
 
@@ -704,9 +646,7 @@ namespace UnityEngine
 		}
 		internal Task Task { get { return m_Task; } }
 		public bool isDone { get { return m_Task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string text { get { return isDone ? m_Text : ""; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 		public string error { get { return isDone ? m_Error : null; } }
 		public Dictionary<string, string> responseHeaders { get { return isDone ? m_Headers : new Dictionary<string, string>(); } }
 		public void Dispose() { StandIn.InFlight.Remove(this); }

@@ -106,7 +106,7 @@ public class QuestTests
 		Assert.True(Play.Active("GameRoot/mapField/nightBgImage"));
 		MapSpotButton spot = Spots().First(s => s.questMapSpotModel.questMapInsects.Any(i => i.obstacleHash != ""));
 		QuestMapSpotModel model = spot.questMapSpotModel;
-		spot.SendMessage("OnClickMapSpotButton");
+		spot.gameObject.SendMessage("OnClickMapSpotButton");
 		StandIn.Frames(5);
 		Image black = Play.Get<Image>(Black);
 		Assert.True(black.gameObject.activeSelf && 0f < black.color.a && black.color.a < 1f, "the black fade darkens");
@@ -173,7 +173,7 @@ public class QuestTests
 			GameObstacleGroup g = obstacle.GetComponentsInChildren<GameObstacleGroup>().Single();
 			Transform button = g.transform.Find("obstacleButton");
 			float x = button.localPosition.x, slid = 0, grew = 0;
-			g.SendMessage("OnClickObstacleButton");
+			g.gameObject.SendMessage("OnClickObstacleButton");
 			for (int i = 0; i < 30; i++) { StandIn.Step(); slid = Math.Max(slid, button.localPosition.x - x); grew = Math.Max(grew, Math.Abs(button.localScale.x)); }
 			Assert.Equal(slides ? (40, 1) : (0, 1.2), (Math.Round(slid), Math.Round(grew, 2)));
 			GameInsect insect = Insect("under" + hash.Last());
@@ -249,8 +249,8 @@ public class QuestTests
 		Enter(spot);
 		GameDropItem item = Field<GameDropItem>().Single();
 		Text plus = Part<Text>(item, "messageText");
-		item.SendMessage("OnClickDropItemButton");
-		item.SendMessage("OnClickDropItemButton");
+		item.gameObject.SendMessage("OnClickDropItemButton");
+		item.gameObject.SendMessage("OnClickDropItemButton");
 		Assert.Equal((m.hash, drop.hash), (Progress.GetDropItemHashes().Single().spotHash, Progress.GetDropItemHashes().Single().hash));
 		Play.Until(() => plus.gameObject.activeSelf, "+1");
 		float y = plus.transform.localPosition.y;
