@@ -54,7 +54,7 @@ public static class Player
   click <path>                invoke the Button's onClick at <path>
   type <path> <text>          set the InputField at <path>
   wait <seconds>              run frames for that much game time
-  show [path]                 print the screen (the hierarchy below path, or all)
+  show [-a] [path]            print the screen (the hierarchy below path, or all; -a adds inactive objects)
   log [n]                     print the last n log lines (default 20)
   help, quit
 A path goes from a root (IntroductionRoot/startButton) or is the end of one (startButton); ""(Clone)"" may be left out.
@@ -120,7 +120,9 @@ Each send, click and type runs one second of frames afterwards.";
 				StandIn.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
 				return Exceptions();
 			case "show":
-				return StandIn.Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
+				bool all = words.Length > 1 && words[1] == "-a";
+				string[] path = words.Skip(all ? 2 : 1).ToArray();
+				return StandIn.Show(path.Length > 0 ? string.Join(" ", path) : null, all);
 			case "log":
 				int n = words.Length > 1 ? int.Parse(words[1]) : 20;
 				return string.Join(Environment.NewLine, StandIn.LogLines.Skip(Math.Max(0, StandIn.LogLines.Count - n))) + Environment.NewLine;
