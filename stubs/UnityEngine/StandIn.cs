@@ -15,13 +15,11 @@ namespace UnityEngine
 	{
 		public static float DeltaTime = 1f / 30f;
 		public static float GameTime { get; private set; }
-		public static int FrameCount { get; private set; }
 		public static string PlayerPrefsPath = Environment.GetEnvironmentVariable("INSECT2_PLAYERPREFS");
 		// Game host prefix -> real prefix, e.g. https://insect2.example/ -> http://127.0.0.1:8080/
 		public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static readonly List<string> LogLines = new List<string>();
-		public static bool Echo;
 		public static string CurrentScene { get; private set; }
 
 		static readonly List<GameObject> s_Roots = new List<GameObject>();
@@ -66,7 +64,7 @@ namespace UnityEngine
 			string line = kind + ": " + message;
 			LogLines.Add(line);
 			if (LogLines.Count > 5000) LogLines.RemoveAt(0);
-			if (Echo || kind == "Exception") Console.Error.WriteLine(line);
+			if (kind == "Exception") Console.Error.WriteLine(line);
 		}
 
 		// ---- scenes ----
@@ -100,7 +98,6 @@ namespace UnityEngine
 		{
 			if (InFlight.Count > 0)
 				Task.WaitAny(InFlight.Select(w => w.Task).ToArray(), 20);
-			FrameCount++;
 			GameTime += DeltaTime;
 
 			List<MonoBehaviour> behaviours = ActiveBehaviours();

@@ -138,19 +138,6 @@ public class GachaPurchaseTests
 	}
 
 	[Fact]
-	public void QuestStartWithNoStaminaOffersTheRecoveryInstead()
-	{
-		Home(setup: x => { x.User.stamina = 0; x.User.staminaLastUsed = DateTimeOffset.Now.ToUnixTimeSeconds(); });
-		Play.Send("homeField", "OnClickExploreButton");
-		Play.Send("QuestListItem#1", "OnClickBgButton");
-		Assert.Equal("スタミナが足りません。\n\n¥120 でスタミナを +5 しますか？", Play.Text("ConfirmDialog/messageText"));
-		Play.Send("ConfirmDialog", "OnClickNoButton");
-		Play.Wait(1f);
-		Assert.Equal("Home", StandIn.CurrentScene);
-		Play.NoExceptions();
-	}
-
-	[Fact]
 	public void LeftOverGachaPurchaseOpensTheListAndIsDeliveredToTheSavedGacha()
 	{
 		var p = Home();

@@ -150,7 +150,7 @@ public class HomeMenuTests
 	}
 
 	[Fact]
-	public void QuestListWithNoStaminaOffersTheRecoveryPurchaseInstead()
+	public void QuestListWithNoStaminaOffersTheRecoveryPurchaseInstead() // also issue 5's job
 	{
 		Home(p => { p.User.stamina = 0; p.User.staminaLastUsed = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
 		Play.Send("homeField", "OnClickExploreButton");
