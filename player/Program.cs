@@ -57,7 +57,8 @@ public static class Player
   show [-a] [path]            print the screen (the hierarchy below path, or all; -a adds inactive objects)
   log [n]                     print the last n log lines (default 20)
   help, quit
-A path goes from a root (IntroductionRoot/startButton) or is the end of one (startButton); ""(Clone)"" may be left out.
+A path goes from a root (IntroductionRoot/startButton) or is the end of one (startButton); ""(Clone)"" may be left out,
+and #n picks the n-th match (PresentListItem#2).
 Each send, click and type runs one second of frames afterwards.";
 
 	public static int Main(string[] args)
