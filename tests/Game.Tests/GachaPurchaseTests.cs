@@ -20,11 +20,10 @@ public class GachaPurchaseTests
 		UserPrefsManager.SaveNoticeVersion(Play.Server.Seed.noticeVersion);
 		if (setup != null) lock (Play.Server.Lock) setup(p);
 		Play.Boot("Home");
-		SkipStory();
+		Play.Stories();
 		return p;
 	}
 
-	static void SkipStory() { for (int i = 0; i < 20 && Play.Find("StoryBaloonDialog") != null; i++) Play.Send("StoryBaloonDialog", "OnClickNext"); }
 	static void OpenGachaList() { Play.Send("homeField", "OnClickGachaButton"); Play.Wait(1f); }
 	static void Result() { Play.Until(() => Play.Active("GachaResultDialog/okButton"), "the draw's result"); }
 	static void EmptyTickets(GameServer.PlayerState p) { p.Tickets = 0; }
@@ -54,7 +53,7 @@ public class GachaPurchaseTests
 		var p = Home(60, x => x.Dictionary.Clear());
 		OpenGachaList();
 		Assert.Contains("新しい虫の卵", Play.Text("GachaListDialog/StoryBaloonDialog/messageText"));
-		SkipStory();
+		Play.Stories();
 		Play.Send("GachaListItem", "OnClickTicketButton");
 		Result();
 		UserInsectModel drawn;
@@ -69,7 +68,7 @@ public class GachaPurchaseTests
 		Assert.Equal(70, UserPrefsManager.GetTutorialStatus());
 
 		Play.Send("GachaResultDialog", "OnClickOKButton");
-		SkipStory();
+		Play.Stories();
 		Play.Wait(1f);
 		Assert.Null(Play.Find("GachaListDialog"));
 		Assert.True(Play.Active("UserNameRegisterDialog/userNameInputField"));

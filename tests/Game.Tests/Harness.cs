@@ -96,6 +96,15 @@ public static class Play
 		StandIn.RunFor(1f);
 	}
 
+	/// <summary>A tap on a button of that component wired to method, then a second of frames.</summary>
+	public static void Tap(Component c, string method) { c.gameObject.SendMessage(method); StandIn.RunFor(1f); }
+
+	/// <summary>Taps through the story balloons at path until none is left.</summary>
+	public static void Stories(string path = "StoryBaloonDialog")
+	{
+		for (int i = 0; i < 60 && StandIn.Find(path) != null; i++) Send(path, "OnClickNext");
+	}
+
 	public static GameObject Find(string path) { return StandIn.Find(path); }
 	static GameObject Found(string path)
 	{

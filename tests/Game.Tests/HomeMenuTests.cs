@@ -41,10 +41,7 @@ public class HomeMenuTests
 		Story();
 	}
 
-	static void Story()
-	{
-		while (Play.Find("MissionListDialog/StoryBaloonDialog") != null) Play.Send("MissionListDialog/StoryBaloonDialog", "OnClickNext");
-	}
+	static void Story() { Play.Stories("MissionListDialog/StoryBaloonDialog"); }
 
 	// ---- the jobs ----
 

@@ -28,7 +28,7 @@ public class InsectCareTests
 	/// <summary>Taps Next until no story balloon is left.</summary>
 	static void Story()
 	{
-		for (int i = 0; i < 40 && Play.Find("StoryBaloonDialog") != null; i++) Play.Send("StoryBaloonDialog", "OnClickNext");
+		Play.Stories();
 		Assert.Null(Play.Find("StoryBaloonDialog"));
 	}
 

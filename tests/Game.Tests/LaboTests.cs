@@ -26,7 +26,6 @@ public class LaboTests
 	static bool Interactable(string button) { return Play.Get<Button>(Field + "/" + button).interactable; }
 	static T At<T>(Component c, string child) where T : Component { return c.transform.Find(child).GetComponent<T>(); }
 	static bool Selected(DictionaryDetailGrowthButton b) { return b.transform.Find("selectedBgImage").gameObject.activeSelf; }
-	static void Tap(Component c, string method) { c.gameObject.SendMessage(method); Play.Wait(1f); }
 
 	static void Record(GameServer.PlayerState p, int insectId, int[] male, int[] female, int[] femaleColors)
 	{
@@ -170,7 +169,7 @@ public class LaboTests
 		Record(p, 8, new[] { 1 }, new[] { 5 }, new[] { 2 });
 		Play.Send(Field, "OnClickInsectBookButton");
 		Play.Send("DictionaryListView", "OnClickRightArrowButton");
-		Tap(Play.Find("DictionaryListView/contentObj").GetComponentsInChildren<DictionaryListItem>()[2], "OnClickDetailButton");
+		Play.Tap(Play.Find("DictionaryListView/contentObj").GetComponentsInChildren<DictionaryListItem>()[2], "OnClickDetailButton");
 		const string View = "DictionaryDetailView";
 		Assert.Equal("No 009", Play.Text(View + "/noText"));
 		Assert.Equal("シオカラトンボ", Play.Text(View + "/nameText"));
@@ -188,7 +187,7 @@ public class LaboTests
 		Assert.False(At<Button>(larva, "insectButton").interactable);
 
 		DictionaryDetailGrowthButton adult = buttons.First(b => b.sex == 2 && b.growth == 5 && b.colorId == 1);
-		Tap(adult, "OnClickInsectButton");
+		Play.Tap(adult, "OnClickInsectButton");
 		Assert.Equal("Textures/Insect/8_2_5_1", image.sprite.name);
 		Assert.True(Selected(adult) && !Selected(egg));
 		// The female adult has its own size rate (95, the male's is 100).
@@ -197,7 +196,7 @@ public class LaboTests
 		Play.Send(View, "OnClickBackButton");
 		Assert.Null(Play.Find(View));
 		Assert.NotNull(Play.Find("DictionaryListView"));
-		Tap(Play.Find("DictionaryListView/contentObj").GetComponentsInChildren<DictionaryListItem>()[2], "OnClickDetailButton");
+		Play.Tap(Play.Find("DictionaryListView/contentObj").GetComponentsInChildren<DictionaryListItem>()[2], "OnClickDetailButton");
 		Play.Send(View, "OnClickCloseButton");
 		Assert.Null(Play.Find(View));
 		Assert.Null(Play.Find("DictionaryListView"));

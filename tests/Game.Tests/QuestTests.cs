@@ -23,10 +23,8 @@ public class QuestTests
 	static GameInsect Insect(string hash) => Field<GameInsect>().FirstOrDefault(i => i.questMapInsectModel.hash == hash);
 	static T Part<T>(Component c, string child) where T : Component => c.transform.Find(child).GetComponent<T>();
 	static bool Shown(Component c, string child) => c.transform.Find(child).gameObject.activeSelf;
-	static void Tap(Component c, string method) { c.gameObject.SendMessage(method); Play.Wait(1f); }
-	static void Enter(MapSpotButton spot) { Tap(spot, "OnClickMapSpotButton"); Play.Wait(0.5f); }
+	static void Enter(MapSpotButton spot) { Play.Tap(spot, "OnClickMapSpotButton"); Play.Wait(0.5f); }
 	static bool Started() => Play.Find("GameDataManager") != null && Status == STATUS.PLAYING;
-	static void Stories() { while (Play.Find("StoryBaloonDialog") != null) Play.Send("StoryBaloonDialog", "OnClickNext"); }
 	static void Home() => Play.Until(() => StandIn.CurrentScene == "Home", "Home");
 
 	// The server's clock at that hour today (day is 6-18), or back to the real clock.
@@ -119,7 +117,7 @@ public class QuestTests
 			.Select(o => o.questMapObstacleModel.hash).Concat(Field<GameInsect>().Select(i => i.questMapInsectModel.hash)).Concat(Field<GameDropItem>().Select(d => d.questDropItemModel.hash)));
 		Assert.All(Field<GameInsect>(), i => Assert.Equal(i.questMapInsectModel.obstacleHash == "", i.gameObject.activeSelf));
 
-		Tap(Play.Get<GameField>("GameRoot/gameField"), "OnSpotBackButton");
+		Play.Tap(Play.Get<GameField>("GameRoot/gameField"), "OnSpotBackButton");
 		Play.Wait(0.5f);
 		Assert.Equal((GameDef.FIELD_TYPE.MAP, false, "mapUI"), (Data.fieldTypeNotifObj.Value, Play.Active("GameRoot/gameField"), Progress.transform.parent.name));
 		Assert.Empty(Field<GameInsect>().Cast<Component>().Concat(Field<GameObstacle>()).Concat(Field<GameDropItem>()));
@@ -163,7 +161,7 @@ public class QuestTests
 		model.questMapObstacles = new[] { 3, 4 }.Select(t => new QuestMapObstacleModel { hash = "rock" + t, hideTypes = { t } }).ToList();
 		model.questMapInsects = new[] { Bug("hidden", 5, 0, true), Bug("under3", 5, 0, false, "rock3"), Bug("under4", 5, 0, false, "rock4") }.ToList();
 		Enter(Spots()[0]);
-		Tap(Insect("hidden"), "OnClickInsect");
+		Play.Tap(Insect("hidden"), "OnClickInsect");
 		Assert.Equal(Color.white, Part<Image>(Insect("hidden"), "insectImage").color);
 		Assert.True(Status == STATUS.PLAYING && Play.Find("GameInsectDialog") == null, "a reveal is no catch");
 
@@ -193,7 +191,7 @@ public class QuestTests
 		QuestMapInsectModel bug = m.questMapInsects.First(i => i.insectId == 2);
 		bug.escapeRate = 0;
 		Enter(spot);
-		Tap(Insect(bug.hash), "OnClickInsect");
+		Play.Tap(Insect(bug.hash), "OnClickInsect");
 		Assert.Equal(STATUS.PAUSE, Status);
 		float remain = Remain;
 		Play.Wait(2f);
@@ -222,14 +220,14 @@ public class QuestTests
 			Play.Until(Started, "start");
 			Play.Wait(0.5f);
 			Assert.Equal((map, GetTutorialStoryScenes(story)[0].message), (Singleton<GlobalGameData>.I.currentQuestMapId, Play.Text("GameRoot/StoryBaloonDialog(Clone)/messageText")));
-			Stories();
+			Play.Stories();
 			Enter(Spots().Single());
-			Stories();
-			foreach (GameObstacle o in Field<GameObstacle>()) Tap(o.GetComponentsInChildren<GameObstacleGroup>().Single(), "OnClickObstacleButton");
-			Tap(Field<GameInsect>().Single(), "OnClickInsect");
+			Play.Stories();
+			foreach (GameObstacle o in Field<GameObstacle>()) Play.Tap(o.GetComponentsInChildren<GameObstacleGroup>().Single(), "OnClickObstacleButton");
+			Play.Tap(Field<GameInsect>().Single(), "OnClickInsect");
 			Play.Wait(1f);
 			Play.Send("GameInsectDialog", "OnClickOkButton");
-			Stories();
+			Play.Stories();
 			Play.Wait(1f);
 			Assert.Equal((saved, "1 匹"), (UserPrefsManager.GetTutorialStatus(), Play.Text(Result + "insectNumText")));
 			Assert.InRange(Remain, 104.9f, 115f); // the clock stands still in the tutorial

@@ -11,7 +11,7 @@ public class TutorialTests
 	/// <summary>Taps through every story balloon on screen, and waits for the next scene or step.</summary>
 	static void ReadStories(float settle = 3f)
 	{
-		for (int i = 0; i < 60 && Play.Find("StoryBaloonDialog") != null; i++) Play.Send("StoryBaloonDialog", "OnClickNext");
+		Play.Stories();
 		Play.Wait(settle);
 	}
 
