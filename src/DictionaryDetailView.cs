@@ -117,8 +117,9 @@ public class DictionaryDetailView : MonoBehaviour
 	{
 		RectTransform rt = insectImage.GetComponent<RectTransform> ();
 
-		// Unreached stages show the question icon at rate 100 instead of the species sprite.
-		if (growths.Contains (growth)) {
+		// Unreached and non-positive stages show the question icon at rate 100 instead of the
+		// species sprite.
+		if (growths.Contains (growth) && 0 < growth) {
 			insectImage.sprite = InsectUtil.GetInsectSprite (userDictionaryGroupModel.insect.id, sex, growth, colorId);
 			int index = userDictionaryGroupModel.growths.IndexOf (growth);
 			// The size rate is taken from the selected sex's rates, indexed by the growth's
@@ -156,7 +157,9 @@ public class DictionaryDetailView : MonoBehaviour
 
 		DictionaryDetailGrowthButton button = GetGrowthButton (sex, growth, colorId);
 		// GetGrowthButton returns null when no button matches the current sex, growth and colour.
-		button.SetSelected (true);
+		if (button != null) {
+			button.SetSelected (true);
+		}
 	}
 
 	private void CreateDictionaryDetailGrowthButtons ()

@@ -150,6 +150,14 @@ public class EvolveAnimationDialog : MonoBehaviour
         }
     }
 
+    // The ad callbacks are static, so they are released with the dialog.
+    void OnDestroy() {
+        AdstirInterstitial.OnLoad = null;
+        AdstirInterstitial.OnFailToLoad = null;
+        AdstirInterstitial.OnCancel = null;
+        AdstirInterstitial.OnClose = null;
+    }
+
     public NewInsectEffect CreateNewInsectEffect()
     {
         var item = ObjectUtil.CreateObjectFromPath<NewInsectEffect>("Prefabs/Home/NewInsectEffect", newEffectGroup.transform);

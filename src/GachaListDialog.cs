@@ -225,6 +225,15 @@ public class GachaListDialog : Dialog {
 		}
 	}
 
+	// The ad callbacks are static, so they are released with the dialog.
+	void OnDestroy() {
+		AdstirVideoReward.OnLoad = null;
+		AdstirVideoReward.OnFailToLoad = null;
+		AdstirVideoReward.OnComplete = null;
+		AdstirVideoReward.OnCancel = null;
+		AdstirVideoReward.OnClose = null;
+	}
+
 	private void LoadAdstirVideoReward() {
 		if (!adLoaded) {
 			// The rows are redrawn right away so the movie button shows its not-loaded title while
@@ -263,7 +272,7 @@ public class GachaListDialog : Dialog {
 	{
 		Debug.Log("Canceled.");
 		adLoaded = false;
-		UpdateListItemButtonEnabled();
+		LoadAdstirVideoReward();
 	}
 	
 	// 動画広告クローズ時
@@ -273,7 +282,7 @@ public class GachaListDialog : Dialog {
 		// stored when the button was pressed.
 		Debug.Log("Interstitial Closed.");
 		adLoaded = false;
-		UpdateListItemButtonEnabled();
+		LoadAdstirVideoReward();
 
 		// 動画ガチャボタンが押された時に呼ばれるメソッドを呼ぶ
 		if (onClickGachaMovieButton != null) {

@@ -175,7 +175,8 @@ public class LaboField : MonoBehaviour
   //経験値の情報を更新します
   private void UpdateExpInfo () {
     currentExpText.text = userLaboStatusModel.havingExp.ToString();
-    // At max level this shows the MAX label, hides the slider and disables feeding.
+    // At max level this shows the MAX label, hides the slider and disables feeding; below it,
+    // feeding needs stored exp.
     if (Singleton<GlobalGameData>.I.maxLaboLevel <= userModel.level) {
       levelText.text = StringDef.GetString(StringDef.TextId.TEXT_MAX);
       laboExpSlider.gameObject.SetActive(false);
@@ -183,7 +184,7 @@ public class LaboField : MonoBehaviour
     } else {
       levelText.text = userModel.level.ToString();
       laboExpSlider.gameObject.SetActive(true);
-      fillingButton.interactable = true;
+      fillingButton.interactable = 0 < userLaboStatusModel.havingExp;
     }
   }
 

@@ -116,8 +116,10 @@ public class SoundManager : Singleton<SoundManager> {
 			return;
 		}
 
-		// The same track is resumed, not restarted, if it is already set.
+		// The same track is resumed, not restarted, if it is already set, at the volume a fade-out
+		// took away.
 		if (this.lastBgmIndex == index) {
+			m_AudioSourceBGM.volume = 1f;
 			if (!m_AudioSourceBGM.isPlaying) {
 				m_AudioSourceBGM.Play ();
 			}
@@ -173,7 +175,8 @@ public class SoundManager : Singleton<SoundManager> {
 
 	/// <summary>
 	/// Volume falls linearly from its start value to zero. It steps by fixedDeltaTime while waiting
-	/// 0.02 seconds per step, so the real duration differs whenever those two values differ.
+	/// 0.02 seconds per step, so the real duration differs whenever those two values differ. The
+	/// source is then stopped.
 	/// </summary>
 	IEnumerator FadeOutBGM(float duration)
 	{
@@ -190,6 +193,8 @@ public class SoundManager : Singleton<SoundManager> {
 
 			yield return new WaitForSeconds(waitTime);
 		}
+
+		m_AudioSourceBGM.Stop();
 	}
 
 	/// <summary>

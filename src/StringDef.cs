@@ -104,8 +104,8 @@ public class StringDef
             {TextId.TEXT_START, "スタート"},
             {TextId.TEXT_RETRY, "リトライ"},
             {TextId.TEXT_NONE, "なし"},
-            {TextId.TEXT_BACK, "閉じる"},
-            {TextId.TEXT_CLOSE, "戻る"},
+            {TextId.TEXT_BACK, "戻る"},
+            {TextId.TEXT_CLOSE, "閉じる"},
             {TextId.TEXT_MAX, "MAX"},
             {TextId.TEXT_LEVEL, "Lv"},
             {TextId.TEXT_HP, "HP"},
@@ -164,7 +164,7 @@ public class StringDef
             // エラーダイアログ
             {TextId.ERROR_NETWORK_CODE, "(コード: {0})"},
             {TextId.ERROR_NETWORK_COMMON, "通信に失敗しました。"},
-            {TextId.ERROR_NETWORK_RETRY_LATER, "通信に失敗しました。\\n通信環境の良いところで再度お試しください。"},
+            {TextId.ERROR_NETWORK_RETRY_LATER, "通信に失敗しました。\n通信環境の良いところで再度お試しください。"},
             {TextId.ERROR_NETWORK_CONFIRM_RETRY, "リトライしますか？"},
             {TextId.ERROR_NETWORK_BACK_HOME, "ホームに戻ります。"},
         

@@ -128,11 +128,12 @@ public class UserInsectInfoView : MonoBehaviour {
                 evolveButton.gameObject.SetActive(true);
                 changeButton.gameObject.SetActive(false);
                 byeButton.gameObject.SetActive(true);
-                // An insect that is in the deck cannot be released from the stock view.
+                // An insect that is in the deck cannot be released from the stock view, nor any
+                // insect before the tutorial is complete.
                 if (Singleton<HomeDataManager>.I.homeField.IsInDeckUserInsect(userInsectModel)) {
                     byeButton.interactable = false;
                 } else {
-                    byeButton.interactable = true;
+                    byeButton.interactable = TutorialUtil.IsCompleteTutorial();
                 }
                 backButton.gameObject.SetActive(true);
                 backButtonText.text = StringDef.GetString(StringDef.TextId.TEXT_BACK);

@@ -118,6 +118,13 @@ public class BootTests
 		Assert.Equal("Sounds/BGM/home", bgm.clip.name);
 		sound.PlayBGM(SoundManager.BGM.game);
 		Assert.Equal("Sounds/BGM/game", bgm.clip.name);
+		// A fade-out stops the track; asking for it again plays it at full volume.
+		sound.StopBGM(0.5f);
+		Play.Wait(2f);
+		Assert.False(sound.IsPlayingBGM());
+		sound.PlayBGM(SoundManager.BGM.game);
+		Assert.True(sound.IsPlayingBGM());
+		Assert.Equal(1f, bgm.volume);
 
 		Play.Screen();
 		sound.PlaySE(SoundManager.SE.common_click);

@@ -80,6 +80,10 @@ public class GachaPurchaseTests
 	{
 		var p = Home();
 		OpenGachaList();
+		// A video the player cancels is followed by a new one, so the button comes back.
+		AdstirVideoReward.OnCancel(3);
+		Play.Wait(0.5f);
+		Assert.True(Play.Get<Button>("GachaListItem/movieButton").interactable);
 		int shown = AdstirVideoReward.Shown;
 		Play.Send("GachaListItem", "OnClickMovieButton");
 		Result();

@@ -200,6 +200,14 @@ public class LaboTests
 		Play.Send(View, "OnClickCloseButton");
 		Assert.Null(Play.Find(View));
 		Assert.Null(Play.Find("DictionaryListView"));
+
+		// A male record of growth 0 has no button: the detail opens on the question icon.
+		Record(p, 8, new[] { 0 }, new[] { 5 }, new[] { 2 });
+		Play.Send(Field, "OnClickInsectBookButton");
+		Play.Send("DictionaryListView", "OnClickRightArrowButton");
+		Play.Tap(Play.Find("DictionaryListView/contentObj").GetComponentsInChildren<DictionaryListItem>()[2], "OnClickDetailButton");
+		Assert.Equal("Textures/Common/ic_question", Play.Get<Image>(View + "/insectImage").sprite.name);
+		Assert.DoesNotContain(Play.Find(View).GetComponentsInChildren<DictionaryDetailGrowthButton>(), Selected);
 		Play.NoExceptions();
 	}
 
