@@ -1,4 +1,4 @@
-// Issue 2's jobs: boot routing, the Introduction screen, scene changes, dialogs, stories and sound.
+// Jobs: boot routing, the Introduction screen, scene changes, dialogs, stories and sound.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 9's jobs: the debug dialog's nine server calls through its buttons, reflection and close;
+// Jobs: the debug dialog's nine server calls through its buttons, reflection and close;
 // the level-max button of the insect info view.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 5's jobs: the gacha list and its ticket, movie and paid draws, stamina recovery, left-over
+// Jobs: the gacha list and its ticket, movie and paid draws, stamina recovery, left-over
 // purchases, with the billing stand-in declining unless a test approves.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3's jobs: first-run registration, entering Home, the tutorial steps on entering it, name
+// Jobs: first-run registration, entering Home, the tutorial steps on entering it, name
 // registration, greetings/news/purchase setup, analytics; and the network rules they rest on.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6's jobs: Home's presents, missions (list, daily receive, point exchange), quest list, news and
+// Jobs: Home's presents, missions (list, daily receive, point exchange), quest list, news and
 // options; then the rules they rest on.
 using System;
 using System.Linq;
@@ -147,7 +147,7 @@ public class HomeMenuTests
 	}
 
 	[Fact]
-	public void QuestListWithNoStaminaOffersTheRecoveryPurchaseInstead() // also issue 5's job
+	public void QuestListWithNoStaminaOffersTheRecoveryPurchaseInstead() // also the stamina purchase
 	{
 		Home(p => { p.User.stamina = 0; p.User.staminaLastUsed = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
 		Play.Send("homeField", "OnClickExploreButton");

@@ -1,4 +1,4 @@
-// Issue 4's jobs: caring for insects at Home (detail, feed, evolve, swap, owned list, release) and
+// Jobs: caring for insects at Home (detail, feed, evolve, swap, owned list, release) and
 // the rules they rest on (feed list, evolve button, exp gauge level by level).
 using System;
 using System.Collections.Generic;
@@ -220,7 +220,7 @@ public class InsectCareTests
 	}
 
 	[Fact]
-	public void EvolveAfterTheTutorialShowsTheInterstitialAndOkStillAppliesIt() // also issue 5's job: the evolve ad
+	public void EvolveAfterTheTutorialShowsTheInterstitialAndOkStillAppliesIt() // also the evolve ad
 	{
 		var p = Play.NewPlayer();
 		Set(p, () => Slot(p, 0).level = 5);

@@ -1,4 +1,4 @@
-// Issue 8's jobs: entering the Labo, transferring stored data, the insect book and one species, back
+// Jobs: entering the Labo, transferring stored data, the insect book and one species, back
 // home; then the rules they rest on (LaboField's tutorial buttons, the exp gauge, dictionary paging).
 using System.Collections.Generic;
 using System.Linq;

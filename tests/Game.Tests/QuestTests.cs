@@ -1,4 +1,4 @@
-// Issue 7's jobs: the Game scene playing a quest, and the rules they rest on (move math, QuestUtil rolls).
+// Jobs: the Game scene playing a quest, and the rules they rest on (move math, QuestUtil rolls).
 using System;
 using System.Linq;
 using GameServer;

@@ -1,4 +1,4 @@
-// Issue 10: the whole first-run path, from first launch to a registered name, through the game's
+// The whole first-run path, from first launch to a registered name, through the game's
 // own reactions to taps.
 using System.Linq;
 using UnityEngine;
