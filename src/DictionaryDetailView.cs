@@ -135,9 +135,9 @@ public class DictionaryDetailView : MonoBehaviour
 	private DictionaryDetailGrowthButton CreateDictionaryDetailGrowthButton (int sex, int growth, int colorId, Transform transform)
 	{
 		DictionaryDetailGrowthButton item = ObjectUtil.CreateObjectFromPath<DictionaryDetailGrowthButton> ("Prefabs/Labo/DictionaryDetailGrowthButton", transform);
-		// Growth 5 buttons are created without the window flag; all other growths get it.
-		bool isWindow = growth == 5 ? false : true;
-		item.Initialize (userDictionaryGroupModel.insect, sex, growth, colorId, isWindow);
+		// Growth 5 buttons are created without the arrow; all other growths get one.
+		bool showArrow = growth == 5 ? false : true;
+		item.Initialize (userDictionaryGroupModel.insect, sex, growth, colorId, showArrow);
 		item.onClickInsectButton = (int inputSex, int inputGrowth, int inputColorId) => {
 			this.sex = inputSex;
 			this.growth = inputGrowth;

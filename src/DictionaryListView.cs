@@ -109,12 +109,12 @@ public class DictionaryListView : MonoBehaviour
 				userDictionaryGroupModel.userDictionary.femaleGrowths = new List<int> ();
 			}
 
-			DictionaryListItem item = CreateGachaListItem (index, userDictionaryGroupModel);
+			DictionaryListItem item = CreateDictionaryListItem (index, userDictionaryGroupModel);
 			dictionaryListItems.Add (item);
 		}
 	}
 
-	private DictionaryListItem CreateGachaListItem (int index, UserDictionaryGroupModel userDictionaryGroupModel)
+	private DictionaryListItem CreateDictionaryListItem (int index, UserDictionaryGroupModel userDictionaryGroupModel)
 	{
 		DictionaryListItem item = ObjectUtil.CreateObjectFromPath<DictionaryListItem> ("Prefabs/Labo/DictionaryListItem", contentObj.transform);
 		item.Initialize(userDictionaryGroupModel);

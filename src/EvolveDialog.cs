@@ -77,7 +77,7 @@ public class EvolveDialog : Dialog {
         int index = 0;
         foreach (var itemModel in userInsectModel.insectEvolve.materialItems) {
             UserItemModel userItemModel = ItemUtil.GetUserItemModel(itemModel.itemId, userItemModels);
-            MaterialListItem item = CreateFeedListItem(
+            MaterialListItem item = CreateMaterialListItem(
                 index,
                 itemModel,
                 userItemModel);
@@ -86,7 +86,7 @@ public class EvolveDialog : Dialog {
         }
     }
 
-    private MaterialListItem CreateFeedListItem(int index, InsectEvolveItemModel insectEvolveItemModel, UserItemModel userItemModel)
+    private MaterialListItem CreateMaterialListItem(int index, InsectEvolveItemModel insectEvolveItemModel, UserItemModel userItemModel)
     {
         var item = ObjectUtil.CreateObjectFromPath<MaterialListItem>("Prefabs/Home/MaterialListItem", contentObj.transform);
         item.Initialize(insectEvolveItemModel, userItemModel);

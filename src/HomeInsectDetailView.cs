@@ -377,16 +377,16 @@ public class HomeInsectDetailView : MonoBehaviour {
   /// 昆虫情報生成
   /// </summary>
   protected virtual UserInsectInfoView CreateUserInsectInfoView(UserInsectModel userInsectModel, UserInsectInfoView.VIEW_MODE viewMode) {
-    UserInsectInfoView td_View = ObjectUtil.CreateObjectFromPath<UserInsectInfoView>("Prefabs/Home/UserInsectInfoView", uiObj.transform);
-    td_View.Initialize(userInsectModel, viewMode);
+    UserInsectInfoView infoView = ObjectUtil.CreateObjectFromPath<UserInsectInfoView>("Prefabs/Home/UserInsectInfoView", uiObj.transform);
+    infoView.Initialize(userInsectModel, viewMode);
 
     // レベルアップアニメーションイベント設定
-    td_View.onLevelUp = (int level) => {
+    infoView.onLevelUp = (int level) => {
       StartLevelUpAnimation(level);
     };
 
     // 経験値アニメーションの完了通知
-    td_View.onCompleteExpUpdate = (model) => {
+    infoView.onCompleteExpUpdate = (model) => {
       // 昆虫情報を更新する
       UpdateUserInsectModel(afterUserInsectModel);
       // The server results saved by the feed request are applied only now, after the exp gauge has
@@ -415,27 +415,27 @@ public class HomeInsectDetailView : MonoBehaviour {
     };
 
     // 餌やりボタンクリック通知
-    td_View.onClickFeedButton = (model) => {
+    infoView.onClickFeedButton = (model) => {
       CreateFeedItemDialog();
     };
 
     // 進化ボタンクリック通知
-    td_View.onClickEvolveButton = (model) => {
+    infoView.onClickEvolveButton = (model) => {
       CreateEvolveDialog();
     };
 
     // 交換ボタンクリック通知
-    td_View.onClickChangeButton = (model) => {
+    infoView.onClickChangeButton = (model) => {
       RequestUserInsectListInfo();
     };
 
     // 手放すボタンクリック通知
-    td_View.onClickByeButton = (model) => {
+    infoView.onClickByeButton = (model) => {
       ShowByeDialog();
     };
 
     // 戻るボタンクリック通知
-    td_View.onClickBackButton = () => {
+    infoView.onClickBackButton = () => {
       // ホーム画面に通知
       if (onClickBackButton != null) {
         onClickBackButton(this.userInsectModel, userItemModels);
@@ -446,15 +446,15 @@ public class HomeInsectDetailView : MonoBehaviour {
       Destroy(this.gameObject);
     };
 
-    td_View.onClickLevelMaxButton = (model) => {
+    infoView.onClickLevelMaxButton = (model) => {
       // The level sent is fixed at 99.
       RequestUpdateUserInsectLevel(model.id, 99);
     };
 
-    RectTransform rectTransform = td_View.gameObject.GetComponent<RectTransform>();
+    RectTransform rectTransform = infoView.gameObject.GetComponent<RectTransform>();
     // The info view sits 288 below the centre of uiObj.
     rectTransform.localPosition = new Vector3(0f, -288f, 0f);
-    return td_View;
+    return infoView;
   }
 
   //-----------------------------------------------------------
@@ -517,15 +517,15 @@ public class HomeInsectDetailView : MonoBehaviour {
 
 
       // ==== チュートリアルフラグを見て、説明を行っていない場合は説明を開始する ==== //
-      int td_TutorialStatus = UserPrefsManager.GetTutorialStatus();
+      int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 
       // 進化完了
-      if (td_TutorialStatus < 40) {
+      if (tutorialStatus < 40) {
         // Status 40 is saved before the scene change, so the evolve-finished story runs only once.
         UserPrefsManager.SaveTutorialStatus(40);
 
-        List<StorySceneModel> td_StorySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.EVOLVE_FINISHED);
-        CommonUIUtil.OpenStoryBaloonDialog(td_StorySceneModels, transform, () => {
+        List<StorySceneModel> storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.EVOLVE_FINISHED);
+        CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => {
           // The quest map id is set before changing to the Game scene.
           Singleton<GlobalGameData>.I.currentQuestMapId = 9902;
           CommonUIUtil.ChangeScene("Game");
@@ -539,13 +539,13 @@ public class HomeInsectDetailView : MonoBehaviour {
   ///  昆虫詳細情報生成(ダイアログじゃない方)
   /// </summary>
   protected void CreateUserInsectDetailView(UserInsectModel model) {
-    UserInsectDetailView td_View = ObjectUtil.CreateObjectFromPath<UserInsectDetailView>("Prefabs/Home/UserInsectDetailView", uiObj.transform);
+    UserInsectDetailView detailView = ObjectUtil.CreateObjectFromPath<UserInsectDetailView>("Prefabs/Home/UserInsectDetailView", uiObj.transform);
     // A nested detail view opens in CHANGE_DECK mode, reusing this screen's item list.
-    td_View.Initialize(model, this.userItemModels, UserInsectDetailView.VIEW_MODE.CHANGE_DECK);
-    td_View.StartAppearInsectAnimation();
+    detailView.Initialize(model, this.userItemModels, UserInsectDetailView.VIEW_MODE.CHANGE_DECK);
+    detailView.StartAppearInsectAnimation();
 
     // 戻るボタンをクリックしたイベント登録
-    td_View.onClickBackButton = (userInsectModel, userItemModels) => {};
+    detailView.onClickBackButton = (userInsectModel, userItemModels) => {};
   }
 
   //-----------------------------------------------------------
@@ -584,17 +584,17 @@ public class HomeInsectDetailView : MonoBehaviour {
   /// </summary>
   protected void RequestUserInsectsFeed(UserInsectModel userInsectModel, UserItemModel userItemModel) {
     // 選択したアイテムを使用する
-    UserInsectsFeedApiModel td_ApiModel = new UserInsectsFeedApiModel();
-    UserInsectsFeedApiModel.Parameter td_Param = new UserInsectsFeedApiModel.Parameter();
-    td_Param.userInsectId = userInsectModel.id;
-    td_Param.useItemId    = userItemModel.item.id;
+    UserInsectsFeedApiModel apiModel = new UserInsectsFeedApiModel();
+    UserInsectsFeedApiModel.Parameter param = new UserInsectsFeedApiModel.Parameter();
+    param.userInsectId = userInsectModel.id;
+    param.useItemId    = userItemModel.item.id;
 
     // 餌送信
-    Singleton<NetworkManager>.I.Request<UserInsectsFeedApiModel.Parameter, UserInsectsFeedApiModel>(td_ApiModel.url, td_Param, (UserInsectsFeedApiModel ret)=> {
-      NetworkUtil.ErrorType td_ErrorType = NetworkUtil.CheckErrorCode(ret.error.errorCode);
+    Singleton<NetworkManager>.I.Request<UserInsectsFeedApiModel.Parameter, UserInsectsFeedApiModel>(apiModel.url, param, (UserInsectsFeedApiModel ret)=> {
+      NetworkUtil.ErrorType errorType = NetworkUtil.CheckErrorCode(ret.error.errorCode);
 
       // 成功した場合のみ呼ばれる
-      if (td_ErrorType == NetworkUtil.ErrorType.SUCCESS) {
+      if (errorType == NetworkUtil.ErrorType.SUCCESS) {
         // feedItemDialog is only set by CreateFeedItemDialog, so this callback expects that dialog
         // to have been opened.
         feedItemDialog.CloseDialog();

@@ -55,9 +55,9 @@ public class JumpInsectMoveAnimation : InsectMoveAnimation
 		float equalizedTime = currentTime % walkDuration;
 
 		// Hops per leg; with a 12 s cycle and 1 s hops that is 6 hops.
-		float oneJumpMaxMoveValue = (this.walkDuration / 2f / JumpInsectMoveAnimation.ONE_JUMP_DURATION);//片道で何回ジャンプすると指定量まで移動できるか
+		float oneWayJumpCount = (this.walkDuration / 2f / JumpInsectMoveAnimation.ONE_JUMP_DURATION);//片道で何回ジャンプすると指定量まで移動できるか
 		// Distance per hop; e.g. 150 units over 6 hops is 25 each.
-		float oneJumpMoveValue = this.walkMoveValue / oneJumpMaxMoveValue;//ジャンプ１回で移動する量
+		float oneJumpMoveValue = this.walkMoveValue / oneWayJumpCount;//ジャンプ１回で移動する量
 		float addValue;
 
 		float middleTime = this.walkDuration / 2f;
@@ -70,7 +70,7 @@ public class JumpInsectMoveAnimation : InsectMoveAnimation
 		} else {
 			// On the return leg the count keeps rising past the outward hops, so subtracting that
 			// count steps back from the far end one hop at a time.
-			float backMoveValue = this.walkMoveValue - (approxJumpCount - (int)oneJumpMaxMoveValue) * oneJumpMoveValue;
+			float backMoveValue = this.walkMoveValue - (approxJumpCount - (int)oneWayJumpCount) * oneJumpMoveValue;
 			addValue = backMoveValue - GetInOut2PhaseValue (currentTime, JumpInsectMoveAnimation.ONE_JUMP_DURATION, oneJumpMoveValue, 0.7f, 0.1f);
 		}
 

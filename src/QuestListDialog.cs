@@ -22,10 +22,10 @@ public class QuestListDialog : Dialog {
     public void Initialize(List<QuestMapModel> questMapModels, NextQuestMapModel nextQuestMapModel) {
         this.questMapModels = questMapModels;
         this.nextQuestMapModel = nextQuestMapModel;
-        CreateQuestResultItemListItems();
+        CreateQuestListItems();
     }
 
-    private void CreateQuestResultItemListItems() {
+    private void CreateQuestListItems() {
         RectTransform rectTransform = contentObj.GetComponent<RectTransform>();
         // Resets the scroll content to a fixed start offset each time the list is built; the items
         // are added under this same content object.
@@ -34,14 +34,14 @@ public class QuestListDialog : Dialog {
         // An id of 0 counts as "no next quest", so the next-quest entry is created only for a
         // non-null model with a non-zero id.
         if (nextQuestMapModel != null && nextQuestMapModel.id != 0) {
-            NextQuestListItem questResultItemListItem = CreateNextQuestListItem(nextQuestMapModel);
+            CreateNextQuestListItem(nextQuestMapModel);
         }
 
         // Items are appended in list order after the next-quest entry; an empty list leaves only
         // that entry, or nothing.
         foreach (QuestMapModel questMapModel in questMapModels) {
-            QuestListItem questResultItemListItem = CreateQuestListItem(questMapModel, contentObj.transform);
-            questListItems.Add(questResultItemListItem);
+            QuestListItem questListItem = CreateQuestListItem(questMapModel, contentObj.transform);
+            questListItems.Add(questListItem);
         }
     }
     
@@ -59,9 +59,9 @@ public class QuestListDialog : Dialog {
     }
 
     private NextQuestListItem CreateNextQuestListItem(NextQuestMapModel nextQuestMapModel) {
-        NextQuestListItem questListItem = ObjectUtil.CreateObjectFromPath<NextQuestListItem>("Prefabs/Home/NextQuestListItem", contentObj.transform);
-        questListItem.Initialize(nextQuestMapModel);
-        return questListItem;
+        NextQuestListItem nextQuestListItem = ObjectUtil.CreateObjectFromPath<NextQuestListItem>("Prefabs/Home/NextQuestListItem", contentObj.transform);
+        nextQuestListItem.Initialize(nextQuestMapModel);
+        return nextQuestListItem;
     }
 
     public void OnClickCloseButton() {
