@@ -93,7 +93,7 @@ public class DailyMissionListItem : MonoBehaviour {
 		));
 
 		// The sound is delayed by 0.3 seconds so it plays near the end of the 0.5 second shrink.
-		CommonUIUtil.InvokeAction(this, new Action(PlayAppearSE), 0.3f);
+		CommonUIUtil.InvokeAction(this, PlayAppearSE, 0.3f);
 	}
 
 	/// <summary>

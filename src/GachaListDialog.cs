@@ -96,7 +96,6 @@ public class GachaListDialog : Dialog {
 		RectTransform contentRectTransform = contentObj.GetComponent<RectTransform>();
 		// Starts the scroll content 800 units down.
 		contentRectTransform.localPosition = new Vector3(0, -800f, 0);
-		RectTransform dialogBgRectTransform = dialogBgObj.GetComponent<RectTransform>();
 
 		int index = 0;
 		foreach (GachaModel gachaModel in gachaModels) {

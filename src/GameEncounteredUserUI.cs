@@ -105,7 +105,7 @@ public class GameEncounteredUserUI : UnityEngine.MonoBehaviour {
         titleRect.localPosition = new UnityEngine.Vector2(0f, 0f);
         // The title starts at zero width and opens out horizontally over 0.3 seconds.
         titleInfoObj.transform.localScale = new UnityEngine.Vector2(0f, 1f);
-        iTween.ScaleTo(titleInfoObj, iTween.Hash(new object[]{"x", 1f, "y", 1f, "time", 0.3f, "easetype", iTween.EaseType.easeInOutBack, "oncomplete", "OnCompleteAppearTitleAnimation", "oncompletetarget", base.gameObject}));
+        iTween.ScaleTo(titleInfoObj, iTween.Hash("x", 1f, "y", 1f, "time", 0.3f, "easetype", iTween.EaseType.easeInOutBack, "oncomplete", "OnCompleteAppearTitleAnimation", "oncompletetarget", base.gameObject));
     }
     /// <summary>
     /// iTween calls this by name through oncomplete, so it must stay public and keep this exact
@@ -114,8 +114,8 @@ public class GameEncounteredUserUI : UnityEngine.MonoBehaviour {
     public void OnCompleteAppearTitleAnimation() {
         // The title waits 1 second, then slides back to its saved y over 1 second. The background
         // shows when that slide starts.
-        iTween.MoveTo(titleInfoObj, iTween.Hash(new object[]{"x", 0f, "y", titleInfoPosition.y, "delay", 1f, "islocal", true, "time", 1f, "easetype", iTween.EaseType.linear, "oncomplete", "OnCompleteOpenAnimation", "oncompletetarget", base.gameObject}));
-        CommonUIUtil.InvokeAction(this, new System.Action(ShowBgImage), 1f);
+        iTween.MoveTo(titleInfoObj, iTween.Hash("x", 0f, "y", titleInfoPosition.y, "delay", 1f, "islocal", true, "time", 1f, "easetype", iTween.EaseType.linear, "oncomplete", "OnCompleteOpenAnimation", "oncompletetarget", base.gameObject));
+        CommonUIUtil.InvokeAction(this, ShowBgImage, 1f);
     }
     public void ShowBgImage() {
         bgImage.gameObject.SetActive(true);
@@ -127,12 +127,12 @@ public class GameEncounteredUserUI : UnityEngine.MonoBehaviour {
         actionInfoObj.SetActive(true);
     }
     public void OnClickYesButton() {
-        if ((object)onClickYes != null) {
+        if (onClickYes != null) {
             onClickYes.Invoke();
         }
     }
     public void OnClickNoButton() {
-        if ((object)onClickNo != null) {
+        if (onClickNo != null) {
             onClickNo.Invoke();
         }
     }

@@ -120,26 +120,23 @@ public class GameField : UnityEngine.MonoBehaviour {
         gameInsect.Initialize(model);
         // Starting a catch pauses the game. Play resumes only through the dialog's OK handler, or
         // when a tutorial step ends there.
-        gameInsect.onBeginCatchInsect = new System.Action<GameInsect, QuestMapInsectModel>((GameInsect targetGameInsect, QuestMapInsectModel insectModel) => {
+        gameInsect.onBeginCatchInsect = (GameInsect targetGameInsect, QuestMapInsectModel insectModel) => {
             Singleton<GameDataManager>.I.gameStatusNotifObj.Value = GameDef.GAME_STATUS.PAUSE;
-            return;
-        } );
-        gameInsect.onCatchInsect = new System.Action<GameInsect, QuestMapInsectModel>((GameInsect targetGameInsect, QuestMapInsectModel insectModel) => {
+        };
+        gameInsect.onCatchInsect = (GameInsect targetGameInsect, QuestMapInsectModel insectModel) => {
             gameInsectDialog = CreateGameInsectDialog(insectModel, targetGameInsect.IsReverseImage(), targetGameInsect.GetOriginPos());
-            return;
-        } );
+        };
         // The removal runs inside the foreach, so the loop must break right after Remove. Carrying
         // on would touch a list that changed during enumeration and throw.
-        gameInsect.onEscapeInsect = new System.Action<QuestMapInsectModel>((QuestMapInsectModel insectModel) => {
+        gameInsect.onEscapeInsect = (QuestMapInsectModel insectModel) => {
             foreach (QuestMapInsectModel spotInsect in questMapSpotModel.questMapInsects) {
-                if (spotInsect.Equals((object)insectModel)) {
+                if (spotInsect.Equals(insectModel)) {
                     questMapSpotModel.questMapInsects.Remove(insectModel);
                     DestroyInsectObject(insectModel);
                     break;
                 }
             }
-            return;
-        } );
+        };
         UnityEngine.RectTransform rectTransform = gameInsect.gameObject.GetComponent<UnityEngine.RectTransform>();
         // Position 0 means a random spot inside the field minus FIELD_SIZE_OFFSET_TOP on each
         // axis. Any other value picks a random point in the rect defined for that position on this
@@ -157,16 +154,15 @@ public class GameField : UnityEngine.MonoBehaviour {
         gameObstacle.Initialize(model);
         // Clicking an obstacle removes its model from the spot and destroys its object. Breaking
         // right after Remove keeps the enumeration valid.
-        gameObstacle.onClickObstacleButton = new System.Action<GameObstacle, QuestMapObstacleModel>((GameObstacle targetGameObstacle, QuestMapObstacleModel questMapObstacleModel) => {
+        gameObstacle.onClickObstacleButton = (GameObstacle targetGameObstacle, QuestMapObstacleModel questMapObstacleModel) => {
             foreach (QuestMapObstacleModel spotObstacle in questMapSpotModel.questMapObstacles) {
-                if (spotObstacle.Equals((object)questMapObstacleModel)) {
+                if (spotObstacle.Equals(questMapObstacleModel)) {
                     questMapSpotModel.questMapObstacles.Remove(questMapObstacleModel);
                     DestroyObstacleObject(questMapObstacleModel);
                     break;
                 }
             }
-            return;
-        } );
+        };
         UnityEngine.RectTransform rectTransform = gameObstacle.gameObject.GetComponent<UnityEngine.RectTransform>();
         // Obstacle placement uses the same position table as insects, so the same position number
         // puts an obstacle and an insect in the same area.
@@ -183,15 +179,13 @@ public class GameField : UnityEngine.MonoBehaviour {
         gameDropItem.Initialize(model);
         // The drop item's hash is recorded in progress when the click begins. The model and object
         // are only removed later, in onClickDropItemButton.
-        gameDropItem.onBeginClickDropItemButton = new System.Action<GameDropItem, QuestDropItemModel>((GameDropItem targetGameDropItem, QuestDropItemModel questDropItemModel) => {
+        gameDropItem.onBeginClickDropItemButton = (GameDropItem targetGameDropItem, QuestDropItemModel questDropItemModel) => {
             gameProgressUI.AddDropItemHash(questMapSpotModel.hash, questDropItemModel.hash);
-            return;
-        } );
-        gameDropItem.onClickDropItemButton = new System.Action<GameDropItem, QuestDropItemModel>((GameDropItem targetGameDropItem, QuestDropItemModel questDropItemModel) => {
+        };
+        gameDropItem.onClickDropItemButton = (GameDropItem targetGameDropItem, QuestDropItemModel questDropItemModel) => {
             questMapSpotModel.questDropItems.Remove(questDropItemModel);
             DestroyDropItemObject(questDropItemModel);
-            return;
-        } );
+        };
         UnityEngine.RectTransform rectTransform = gameDropItem.gameObject.GetComponent<UnityEngine.RectTransform>();
         // Drop items use the full field width and reduce only the height by FIELD_SIZE_OFFSET_TOP,
         // unlike insects and obstacles.
@@ -204,9 +198,9 @@ public class GameField : UnityEngine.MonoBehaviour {
         GameInsectDialog dialog = ObjectUtil.CreateObjectFromPath<GameInsectDialog>("Prefabs/Game/GameInsectDialog", base.transform);
         dialog.Initialize(questMapSpotModel, model, isReverseImage, originPos, isDay);
         dialog.OpenDialog();
-        dialog.onClickOk = new System.Action<QuestMapInsectModel>((QuestMapInsectModel insectModel) => {
+        dialog.onClickOk = (QuestMapInsectModel insectModel) => {
             foreach (QuestMapInsectModel spotInsect in questMapSpotModel.questMapInsects) {
-                if (spotInsect.Equals((object)insectModel)) {
+                if (spotInsect.Equals(insectModel)) {
                     // Progress records the hash of the caught insect before its model is removed
                     // from the spot.
                     gameProgressUI.AddInsectHash(questMapSpotModel.hash, spotInsect.hash);
@@ -221,30 +215,27 @@ public class GameField : UnityEngine.MonoBehaviour {
             // returns leave the game paused, so resuming is up to onFinishTutorial.
             if (tutorialStatus < 20) {
                 System.Collections.Generic.List<StorySceneModel> firstStoryScenes = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FIRST_QUEST_FINISHED);
-                CommonUIUtil.OpenStoryBaloonDialog(firstStoryScenes, base.transform, new System.Action(() => {
+                CommonUIUtil.OpenStoryBaloonDialog(firstStoryScenes, base.transform, () => {
                     UserPrefsManager.SaveTutorialStatus(20);
-                    if ((object)onFinishTutorial != null) {
+                    if (onFinishTutorial != null) {
                         onFinishTutorial.Invoke();
                     }
-                    return;
-                } ));
+                });
                 return;
             }
             if (tutorialStatus < 50) {
                 System.Collections.Generic.List<StorySceneModel> secondStoryScenes = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.SECOND_QUEST_FINISHED);
-                CommonUIUtil.OpenStoryBaloonDialog(secondStoryScenes, base.transform, new System.Action(() => {
+                CommonUIUtil.OpenStoryBaloonDialog(secondStoryScenes, base.transform, () => {
                     UserPrefsManager.SaveTutorialStatus(50);
-                    if ((object)onFinishTutorial != null) {
+                    if (onFinishTutorial != null) {
                         onFinishTutorial.Invoke();
                     }
-                    return;
-                } ));
+                });
                 return;
             }
             // Play resumes right away only once the tutorial status is 50 or more.
             Singleton<GameDataManager>.I.gameStatusNotifObj.Value = GameDef.GAME_STATUS.PLAYING;
-            return;
-        } );
+        };
         return dialog;
     }
     /// <summary>
@@ -252,22 +243,22 @@ public class GameField : UnityEngine.MonoBehaviour {
     /// spot model's list is not touched here.
     /// </summary>
     public void DestroyInsectObject(QuestMapInsectModel model) {
-        ObjectUtil.DestroyObjectFromArray<GameInsect>(gameInsects, new System.Func<GameInsect, bool>((GameInsect obj) => {
-            return obj.questMapInsectModel.Equals((object)model);
-        } ));
+        ObjectUtil.DestroyObjectFromArray<GameInsect>(gameInsects, (GameInsect obj) => {
+            return obj.questMapInsectModel.Equals(model);
+        });
     }
     public void DestroyObstacleObject(QuestMapObstacleModel model) {
-        ObjectUtil.DestroyObjectFromArray<GameObstacle>(gameObstacles, new System.Func<GameObstacle, bool>((GameObstacle obj) => {
-            return obj.questMapObstacleModel.Equals((object)model);
-        } ));
+        ObjectUtil.DestroyObjectFromArray<GameObstacle>(gameObstacles, (GameObstacle obj) => {
+            return obj.questMapObstacleModel.Equals(model);
+        });
     }
     public void DestroyDropItemObject(QuestDropItemModel model) {
-        ObjectUtil.DestroyObjectFromArray<GameDropItem>(gameDropItems, new System.Func<GameDropItem, bool>((GameDropItem obj) => {
-            return obj.questDropItemModel.Equals((object)model);
-        } ));
+        ObjectUtil.DestroyObjectFromArray<GameDropItem>(gameDropItems, (GameDropItem obj) => {
+            return obj.questDropItemModel.Equals(model);
+        });
     }
     public void OnSpotBackButton() {
-        if ((object)onClickBackButton != null) {
+        if (onClickBackButton != null) {
             onClickBackButton.Invoke();
         }
     }

@@ -134,8 +134,7 @@ public class GameInsect : MonoBehaviour {
 	public void InitStatus(bool isBehindObstacle) {
 		// Origin is captured here, after the object has been positioned, not in Initialize.
 		insectMoveAnimation.UpdateOriginPos();
-		VIEW_STATUS viewStatus = DrawViewStatus(isBehindObstacle);
-		SetViewStatus(viewStatus);
+		SetViewStatus(DrawViewStatus(isBehindObstacle));
 	}
 
 	/// <summary>

@@ -26,7 +26,7 @@ public class GameObstacleGroup : MonoBehaviour {
 
 		// Int Range excludes the max, giving a tilt of -15 to 14 degrees.
 		int eulerZ = UnityEngine.Random.Range(-15, 15);
-		rectTransform.eulerAngles = new Vector3(0, 0, eulerZ);;
+		rectTransform.eulerAngles = new Vector3(0, 0, eulerZ);
 	}
 
 }

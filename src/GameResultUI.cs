@@ -86,7 +86,7 @@ public class GameResultUI : MonoBehaviour {
 	private void	CreateDropItemListItems () {
 		var index = 0;
 		foreach ( var dropItem in dropItems ) {
-			var dropItemListItem = CreateDropItemListItem ( index, dropItem );
+			CreateDropItemListItem ( index, dropItem );
 			index++;
 		}
 	}
@@ -105,7 +105,7 @@ public class GameResultUI : MonoBehaviour {
 	private void	CreateMaterialItemListItems () {
 		var index = 0;
 		foreach ( var insectItem in insectItems ) {
-			var materialItemListItem = CreateMaterialItemListItem ( index, insectItem );
+			CreateMaterialItemListItem ( index, insectItem );
 			index++;
 		}
 	}

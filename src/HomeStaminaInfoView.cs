@@ -76,7 +76,6 @@ public class HomeStaminaInfoView : MonoBehaviour {
 		displayedStamina = GetCurrentStamina ();
 		UpdateStaminaImages (displayedStamina);
 		UpdateStaminaInfoText (displayedStamina);
-		int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 		if(!TutorialUtil.IsCompleteTutorial()){
 			recoverButton.interactable = false;
 		} else {

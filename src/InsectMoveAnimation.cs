@@ -225,8 +225,6 @@ public class InsectMoveAnimation : MonoBehaviour
 	{
 		//周期で時間を均等化する
 		float equalizedTime = currentTime % duration;
-		//加算量の初期位置
-		float addValue = 0f;
 		//１フェーズの経過時間上限
 		float phase1Duration = duration * phase1DurationRate;
 		//２フェーズの経過時間上限

@@ -165,7 +165,6 @@ public class MissionListDialog : Dialog {
 	private void CreateMissionListItems() {
 		RectTransform contentTrans = missionListContentObj.GetComponent<RectTransform> ();
 		contentTrans.localPosition = new Vector3 (0, -600, 0);
-		RectTransform dialogBgTrans = dialogBgObj.GetComponent<RectTransform>();
 
 		int index = 0;
 		foreach (UserDailyMissionModel userDailyMissionModel in userDailyMissions) {
@@ -212,7 +211,6 @@ public class MissionListDialog : Dialog {
 	private void CreateRewardListItems() {
 		RectTransform contentTrans = rewardListContentObj.GetComponent<RectTransform> ();
 		contentTrans.localPosition = new Vector3 (0, -700, 0);
-		RectTransform dialogBgTrans = dialogBgObj.GetComponent<RectTransform>();
 
 		int index = 0;
 		foreach (MissionRewardModel missionRewardModel in missionRewards) {

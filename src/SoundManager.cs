@@ -230,9 +230,7 @@ public class SoundManager : Singleton<SoundManager> {
 	/// <param name="isLoop">If set to <c>true</c> is loop.</param>
 	public void PlaySE(SE index, bool isLoop = false , float octa = 0f)
 	{
-		string name = index.ToString ();
-
-		this.PlaySE (name, 1f, isLoop, octa);
+		this.PlaySE (index.ToString (), 1f, isLoop, octa);
 	}
 
 	void PlaySE(string name, float volume, bool isLoop, float octa = 0f)

@@ -135,8 +135,7 @@ public class StoryBaloonDialog : Dialog
 		baloonBgImage.gameObject.SetActive (true);
 		baloonBgImage.sprite = StoryUtil.GetBaloonSprite (storyModel.baloonType);
 		// The <USER_NAME> token is swapped for the player's name.
-		string messageString = storyModel.message.Replace ("<USER_NAME>", Singleton<GlobalGameData>.I.userName);
-		messageText.text = messageString;
+		messageText.text = storyModel.message.Replace ("<USER_NAME>", Singleton<GlobalGameData>.I.userName);
 		// Advance only after showing, so the next tap shows the following scene.
 		storyIndex++;
 	}
