@@ -13,7 +13,7 @@ public class BeeFlyInsectMoveAnimation : InsectMoveAnimation
     // 初期化メソッド(オーバーライド)
     public override void InitializeForMoveType()
     {
-        moveType = 6;
+        moveType = (int)INSECT_MOVE_TYPE.BEE_FLY;
         canWalk = true;
         walkDuration = 8.0f;   // 歩く距離
     }

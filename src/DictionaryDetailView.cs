@@ -56,12 +56,12 @@ public class DictionaryDetailView : MonoBehaviour
 		// the male list is empty, so at least one list must be non-empty or the index below
 		// throws.
 		if (0 < userDictionaryGroupModel.userDictionary.maleGrowths.Count) {
-			sex = 1;
+			sex = (int)GameDef.INSECT_SEX.MALE;
 		} else {
-			sex = 2;
+			sex = (int)GameDef.INSECT_SEX.FEMALE;
 		}
 
-		if (sex == 1) {
+		if (sex == (int)GameDef.INSECT_SEX.MALE) {
 			growth = userDictionaryGroupModel.userDictionary.maleGrowths [0];
 			// Only growth 5 has colour variants; every other growth uses colour 1, matching the
 			// buttons built below.
@@ -106,7 +106,7 @@ public class DictionaryDetailView : MonoBehaviour
 
 	private void UpdateInsectInfo ()
 	{
-		if (sex == 1) {
+		if (sex == (int)GameDef.INSECT_SEX.MALE) {
 			UpdateInsectImage (userDictionaryGroupModel.userDictionary.maleGrowths);
 		} else {
 			UpdateInsectImage (userDictionaryGroupModel.userDictionary.femaleGrowths);
@@ -124,7 +124,7 @@ public class DictionaryDetailView : MonoBehaviour
 			int index = userDictionaryGroupModel.growths.IndexOf (growth);
 			// The size rate is taken from the selected sex's rates, indexed by the growth's
 			// position in the group's growth list.
-			int rate = (sex == 1 ? userDictionaryGroupModel.maleSizeRates : userDictionaryGroupModel.femaleSizeRates) [index];
+			int rate = (sex == (int)GameDef.INSECT_SEX.MALE ? userDictionaryGroupModel.maleSizeRates : userDictionaryGroupModel.femaleSizeRates) [index];
 			rt.sizeDelta = InsectUtil.GetInsectSize (rate, 3, INSECT_ORIGIN_SIZE);
 		} else {
 			insectImage.sprite = Resources.Load<Sprite> ("Textures/Common/ic_question");
@@ -202,8 +202,8 @@ public class DictionaryDetailView : MonoBehaviour
 			return;
 		}
 
-		SetGrowthButtonsEnabledForSex (1, userDictionaryGroupModel.userDictionary.maleGrowths);
-		SetGrowthButtonsEnabledForSex (2, userDictionaryGroupModel.userDictionary.femaleGrowths);
+		SetGrowthButtonsEnabledForSex ((int)GameDef.INSECT_SEX.MALE, userDictionaryGroupModel.userDictionary.maleGrowths);
+		SetGrowthButtonsEnabledForSex ((int)GameDef.INSECT_SEX.FEMALE, userDictionaryGroupModel.userDictionary.femaleGrowths);
 	}
 
 	private void SetGrowthButtonsEnabledForSex (int sex, List<int> growths)

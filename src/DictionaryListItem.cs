@@ -86,10 +86,10 @@ public class DictionaryListItem : MonoBehaviour
 		}
 
 		// Male is tried first, so the female image appears only when male has no positive growth.
-		if (SetInsectImageForSex (1, userDictionaryGroupModel.userDictionary.maleGrowths, userDictionaryGroupModel.userDictionary.maleColorIds)) {
+		if (SetInsectImageForSex ((int)GameDef.INSECT_SEX.MALE, userDictionaryGroupModel.userDictionary.maleGrowths, userDictionaryGroupModel.userDictionary.maleColorIds)) {
 			return;
 		}
-		if (SetInsectImageForSex (2, userDictionaryGroupModel.userDictionary.femaleGrowths, userDictionaryGroupModel.userDictionary.femaleColorIds)) {
+		if (SetInsectImageForSex ((int)GameDef.INSECT_SEX.FEMALE, userDictionaryGroupModel.userDictionary.femaleGrowths, userDictionaryGroupModel.userDictionary.femaleColorIds)) {
 			return;
 		}
 	}
@@ -189,8 +189,8 @@ public class DictionaryListItem : MonoBehaviour
 			return;
 		}
 
-		SetGrowthImagesEnabledForSex (1, userDictionaryGroupModel.userDictionary.maleGrowths);
-		SetGrowthImagesEnabledForSex (2, userDictionaryGroupModel.userDictionary.femaleGrowths);
+		SetGrowthImagesEnabledForSex ((int)GameDef.INSECT_SEX.MALE, userDictionaryGroupModel.userDictionary.maleGrowths);
+		SetGrowthImagesEnabledForSex ((int)GameDef.INSECT_SEX.FEMALE, userDictionaryGroupModel.userDictionary.femaleGrowths);
 	}
 
 	private void SetGrowthImagesEnabledForSex (int sex, List<int> growths)

@@ -45,7 +45,7 @@ public class FeedItemDialog : Dialog {
             if (itemModel.item.type == 1 && itemModel.item.target == userInsectModel.insect.element && 0 < itemModel.num) {
                 int status = UserPrefsManager.GetTutorialStatus();
                 // Until tutorial status reaches 999, only items whose id ends in 3 are offered.
-                if (status < 999 && itemModel.item.id % 10 != 3) {
+                if (status < (int)TutorialUtil.TUTORIAL_STATUS.COMPLETED && itemModel.item.id % 10 != 3) {
                     continue;
                 }
                 usableItemModels.Add(itemModel);

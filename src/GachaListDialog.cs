@@ -79,7 +79,7 @@ public class GachaListDialog : Dialog {
 	private void ShowTutorial() {
 		int tutorialSatus = UserPrefsManager.GetTutorialStatus();
 		// Tutorial statuses below 70 have not yet seen the draw explanation.
-		if (tutorialSatus < 70) {
+		if (tutorialSatus < (int)TutorialUtil.TUTORIAL_STATUS.GACHA_FINISHED) {
 			// チュートリアル
 			List<StorySceneModel> storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.GACHA_EXPLANATION);
 			CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => {
@@ -170,7 +170,7 @@ public class GachaListDialog : Dialog {
 		// Webダイアログを出す
 		NetworkHost host = Singleton<NetworkManager>.I.GetHost(null);
 		// The legal notice page is served from the current app host.
-		string url = host.appHost + "web/options/tokusyo";
+		string url = host.appHost + AppDef.WEB_TOKUSYO_PATH;
 		CommonUIUtil.OpenWebviewDialog(url, transform, null);
 	}
 

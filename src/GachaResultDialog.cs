@@ -177,7 +177,7 @@ public class GachaResultDialog : MonoBehaviour {
 		}
 
 		// After both pulses the sound plays a third time for the final hold.
-		if (this.soundCount == 2) {
+		if (this.soundCount == SCALE_ANIMATION_NUM) {
 			// 昆虫が出る音
 			Singleton<SoundManager>.I.PlaySE(SoundManager.SE.game_insect_appear, false, 0f);
 			this.soundCount++;

@@ -3,7 +3,7 @@ using UnityEngine;
 //ゲーム全体で使う定義
 public static class GameDef
 {
-    //虫の性別 (DictionaryDetailView looks the sexes up as 1 and 2)
+    //虫の性別
     public enum INSECT_SEX
     {
         MALE = 1,
@@ -34,7 +34,7 @@ public static class GameDef
         RECEIVED,
     }
 
-    //デイリーミッションの種類 (MissionListDialog lists type 31 as the target mission)
+    //デイリーミッションの種類
     public enum DAILY_MISSION_TYPE
     {
         FEED_COUNT,

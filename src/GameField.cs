@@ -213,20 +213,20 @@ public class GameField : UnityEngine.MonoBehaviour {
             // Tutorial thresholds are checked in rising order. Below 20 only the first story plays
             // and saves 20. Status from 20 to 49 plays the second story and saves 50. These
             // returns leave the game paused, so resuming is up to onFinishTutorial.
-            if (tutorialStatus < 20) {
+            if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.FIRST_QUEST_FINISHED) {
                 System.Collections.Generic.List<StorySceneModel> firstStoryScenes = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FIRST_QUEST_FINISHED);
                 CommonUIUtil.OpenStoryBaloonDialog(firstStoryScenes, base.transform, () => {
-                    UserPrefsManager.SaveTutorialStatus(20);
+                    UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.FIRST_QUEST_FINISHED);
                     if (onFinishTutorial != null) {
                         onFinishTutorial.Invoke();
                     }
                 });
                 return;
             }
-            if (tutorialStatus < 50) {
+            if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.SECOND_QUEST_FINISHED) {
                 System.Collections.Generic.List<StorySceneModel> secondStoryScenes = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.SECOND_QUEST_FINISHED);
                 CommonUIUtil.OpenStoryBaloonDialog(secondStoryScenes, base.transform, () => {
-                    UserPrefsManager.SaveTutorialStatus(50);
+                    UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.SECOND_QUEST_FINISHED);
                     if (onFinishTutorial != null) {
                         onFinishTutorial.Invoke();
                     }

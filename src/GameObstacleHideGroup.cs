@@ -33,7 +33,7 @@ public class GameObstacleHideGroup : GameObstacleGroup {
 			hideInsectImage.sprite = InsectUtil.GetInsectSprite ( hideGameInsect.questMapInsectModel.insectId, hideGameInsect.questMapInsectModel.sex, hideGameInsect.questMapInsectModel.growth, hideGameInsect.questMapInsectModel.colorId );
 
 			var hideInsectImageRectTransform = hideInsectImage.GetComponent<RectTransform>();
-			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, 150f );
+			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, INSECT_ORIGIN_SIZE );
 
 			// Scatters the insect up to 30 units from the obstacle centre on each axis, e.g.
 			// (-12.4, 27.0).

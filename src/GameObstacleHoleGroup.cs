@@ -27,7 +27,7 @@ public class GameObstacleHoleGroup : GameObstacleGroup {
 			hideInsectImage.sprite = InsectUtil.GetInsectSprite ( hideGameInsect.questMapInsectModel.insectId, hideGameInsect.questMapInsectModel.sex, hideGameInsect.questMapInsectModel.growth, hideGameInsect.questMapInsectModel.colorId );
 
 			var hideInsectImageRectTransform = hideInsectImage.GetComponent<RectTransform>();
-			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, 150f );
+			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, INSECT_ORIGIN_SIZE );
 		} else {
 			hideInsectImage.gameObject.SetActive ( false );
 		}

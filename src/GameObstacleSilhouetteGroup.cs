@@ -32,7 +32,7 @@ public class GameObstacleSilhouetteGroup : GameObstacleGroup {
 			hideInsectImage.color = QuestUtil.GetSilhouetteColor();
 
 			var hideInsectImageRectTransform = hideInsectImage.GetComponent<RectTransform>();
-			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, 150f );
+			hideInsectImageRectTransform.sizeDelta = InsectUtil.GetInsectSize ( hideGameInsect.questMapInsectModel.sizeRate, hideGameInsect.questMapInsectModel.size, INSECT_ORIGIN_SIZE );
 		} else {
 			// Without an insect the image is turned off and never re-enabled by this class.
 			hideInsectImage.gameObject.SetActive ( false );

@@ -168,7 +168,7 @@ public class GameRoot : MonoBehaviour {
 				// 20 is the tutorial status threshold also used by RequestQuestStart for the first
 				// quest story; below it the second part of that story plays on first entry to the
 				// game field.
-				if (tutorialStatus < 20) {
+				if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.FIRST_QUEST_FINISHED) {
 					var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FIRST_QUEST2);
 					CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, this.transform, () => {
 					});
@@ -309,11 +309,11 @@ public class GameRoot : MonoBehaviour {
 			int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 			// Status below 20 shows the first quest story and status from 20 up to 49 shows the
 			// second; 50 and above shows none.
-			if (tutorialStatus < 20) {
+			if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.FIRST_QUEST_FINISHED) {
 				var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FIRST_QUEST);
 				CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, this.transform, () => {
 				});
-			} else if (tutorialStatus < 50) {
+			} else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.SECOND_QUEST_FINISHED) {
 				var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.SECOND_QUEST);
 				CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, this.transform, () => {
 				});

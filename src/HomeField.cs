@@ -136,10 +136,10 @@ public class HomeField : MonoBehaviour {
       // Tutorial status gates single buttons: 50 to 59 unlocks only the lab, 60 to 69 only the
       // gacha; below 50 or from 70 up every menu button stays locked.
       var tutorialSatus = UserPrefsManager.GetTutorialStatus();
-      if (tutorialSatus >= 50) {
-        if (tutorialSatus < 60) {
+      if (tutorialSatus >= (int)TutorialUtil.TUTORIAL_STATUS.SECOND_QUEST_FINISHED) {
+        if (tutorialSatus < (int)TutorialUtil.TUTORIAL_STATUS.LABO_LEVELUP_FINISHED) {
           this.laboButton.interactable = true;
-        } else if (tutorialSatus < 70) {
+        } else if (tutorialSatus < (int)TutorialUtil.TUTORIAL_STATUS.GACHA_FINISHED) {
           this.gachaButton.interactable = true;
         }
       }
@@ -354,7 +354,7 @@ public class HomeField : MonoBehaviour {
   public void OnClickNewsButton() {
     var host = Singleton<NetworkManager>.I.GetHost(null);
     // Notices page path is appended to the app host from the network settings.
-    var webPath = host.appHost + "web/notices";
+    var webPath = host.appHost + AppDef.WEB_NOTICES_PATH;
     CommonUIUtil.OpenWebviewDialog(webPath, this.transform, null);
   }
 

@@ -223,7 +223,7 @@ public class HomeInsectDetailView : MonoBehaviour {
     int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 
     // 昆虫詳細画面の説明
-    if (tutorialStatus < 30) {
+    if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_FEED_FINISHED) {
       // Status below 30 means feeding has not been completed yet. This branch does not save the
       // status, so the explanation reappears on every appearance until a feed finishes.
       List<StorySceneModel> storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FEED_EXPLANATION);
@@ -400,10 +400,10 @@ public class HomeInsectDetailView : MonoBehaviour {
       int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 
       // 昆虫えさやり終わり
-      if (tutorialStatus < 30) {
+      if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_FEED_FINISHED) {
         // Status 30 is saved before the balloon opens, so the feed-finished story is not shown
         // again.
-        UserPrefsManager.SaveTutorialStatus(30);
+        UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.INSECT_FEED_FINISHED);
         List<StorySceneModel> storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.FEED_FINISHED);
         CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => {
           // After the balloon closes, the info view is refreshed from the model that was already
@@ -520,14 +520,14 @@ public class HomeInsectDetailView : MonoBehaviour {
       int tutorialStatus = UserPrefsManager.GetTutorialStatus();
 
       // 進化完了
-      if (tutorialStatus < 40) {
+      if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_EVOLVE_FINISHED) {
         // Status 40 is saved before the scene change, so the evolve-finished story runs only once.
-        UserPrefsManager.SaveTutorialStatus(40);
+        UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.INSECT_EVOLVE_FINISHED);
 
         List<StorySceneModel> storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.EVOLVE_FINISHED);
         CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => {
           // The quest map id is set before changing to the Game scene.
-          Singleton<GlobalGameData>.I.currentQuestMapId = 9902;
+          Singleton<GlobalGameData>.I.currentQuestMapId = TutorialUtil.TUTORIAL_QUEST_MAP_ID2;
           CommonUIUtil.ChangeScene("Game");
         });
         return;

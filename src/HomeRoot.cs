@@ -108,7 +108,7 @@ public class HomeRoot : MonoBehaviour
         {
             // OS type 99 skips the store and asks the server for stamina directly; other platforms
             // go through a store purchase.
-            if (AppDef.GetOsType() == 99)
+            if (AppDef.GetOsType() == AppDef.OS_TYPE_UNKNOWN)
             {
                 RequestRecoverStamina();
             }
@@ -178,7 +178,7 @@ public class HomeRoot : MonoBehaviour
         gachaListDialog.onClickGachaPurchaseButton = (model) =>
         {
             // As with stamina, OS type 99 draws without a store purchase.
-            if (AppDef.GetOsType() == 99)
+            if (AppDef.GetOsType() == AppDef.OS_TYPE_UNKNOWN)
             {
                 RequestExecGacha(model.id, false, false);
             }
@@ -318,7 +318,7 @@ public class HomeRoot : MonoBehaviour
         if (noticeVersion == -1 || noticeVersion < serverNoticeVersion)
         {
             NetworkHost host = Singleton<NetworkManager>.I.GetHost(null);
-            string url = host.appHost + "web/notices";
+            string url = host.appHost + AppDef.WEB_NOTICES_PATH;
             CommonUIUtil.OpenWebviewDialog(url, transform, () => 
             {
                 // IAP is initialized only after the news webview closes, so store callbacks such
@@ -358,18 +358,18 @@ public class HomeRoot : MonoBehaviour
         // statuses from the previous bound up to its own bound, e.g. 45 picks the evolve-finished
         // branch. At 999 or more nothing is shown.
         var tutorialStatus = UserPrefsManager.GetTutorialStatus();
-        if (tutorialStatus < 20)
+        if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.FIRST_QUEST_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_EXPLANATION);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>
             {
                 // Quest map 9901 is the first tutorial quest; 9902 below is the second. Both leave
                 // the Home scene.
-                Singleton<GlobalGameData>.I.currentQuestMapId = 9901;
+                Singleton<GlobalGameData>.I.currentQuestMapId = TutorialUtil.TUTORIAL_QUEST_MAP_ID;
                 CommonUIUtil.ChangeScene("Game");
             });
         }
-        else if (tutorialStatus < 30)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_FEED_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_FIRST_QUEST_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => 
@@ -380,7 +380,7 @@ public class HomeRoot : MonoBehaviour
                 homeField.CreateHomeInsectDetailView(userInsectModel);
             });
         }
-        else if (tutorialStatus < 40)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_EVOLVE_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_FIRST_QUEST_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () => 
@@ -389,16 +389,16 @@ public class HomeRoot : MonoBehaviour
                 homeField.CreateHomeInsectDetailView(userInsectModel);
             });
         }
-        else if (tutorialStatus < 50)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.SECOND_QUEST_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_EVOLVE_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>
             {
-                Singleton<GlobalGameData>.I.currentQuestMapId = 9902;
+                Singleton<GlobalGameData>.I.currentQuestMapId = TutorialUtil.TUTORIAL_QUEST_MAP_ID2;
                 CommonUIUtil.ChangeScene("Game");
             });
         }
-        else if (tutorialStatus < 60)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.LABO_LEVELUP_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_SECOND_QUEST_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>
@@ -406,7 +406,7 @@ public class HomeRoot : MonoBehaviour
 
             });
         }
-        else if (tutorialStatus < 70)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.GACHA_FINISHED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_LABO_LEVEL_UP_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>
@@ -414,7 +414,7 @@ public class HomeRoot : MonoBehaviour
 
             });
         }
-        else if (tutorialStatus < 999)
+        else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.COMPLETED)
         {
             var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.HOME_GACHA_FINISHED);
             CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>
@@ -437,7 +437,7 @@ public class HomeRoot : MonoBehaviour
             {
                 // Error 9101 is not retried: the message is shown and the app is forced to finish
                 // once the player closes it.
-                if (ret.error.errorCode == 9101)
+                if (ret.error.errorCode == (int)NetworkErrorCode.ErrorCode.MAINTENANCE)
                 {
                     CommonUIUtil.OpenCommonDialog(ret.error.errorString, transform, () =>
                     {
@@ -582,7 +582,7 @@ public class HomeRoot : MonoBehaviour
                 // Error 9005 is handled like a success for the purchase: the pending purchase is
                 // confirmed and the gacha buttons are refreshed, but no result dialog is shown and
                 // no retry is offered.
-                if (ret.error.errorCode == 9005)
+                if (ret.error.errorCode == (int)NetworkErrorCode.ErrorCode.ALREADY_RECEIPT)
                 {
                     ConfirmPendingPurchase(true);
                     // Uses the gachaListDialog field, so this path assumes the gacha list dialog
@@ -619,9 +619,9 @@ public class HomeRoot : MonoBehaviour
                 // Drawing a gacha moves the tutorial status up to at least 70, which makes
                 // ShowEnterTutorial pick the gacha-finished branch next time; a higher status is
                 // never lowered.
-                if (tutorialStatus < 70)
+                if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.GACHA_FINISHED)
                 {
-                    UserPrefsManager.SaveTutorialStatus(70);
+                    UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.GACHA_FINISHED);
                 }
                 CreateGachaResultDialog(ret.content.userInsect, ret.content.isNew, ret.content.isGotImago);
                 gachaListDialog.UpdateButtonEnabledStatus(ret.content.canUseMovie, ret.content.ticketNum);
@@ -712,7 +712,7 @@ public class HomeRoot : MonoBehaviour
             {
                 // Same 9005 handling as RequestExecGacha: the purchase is confirmed without
                 // updating stamina or showing the finished message.
-                if (ret.error.errorCode == 9005)
+                if (ret.error.errorCode == (int)NetworkErrorCode.ErrorCode.ALREADY_RECEIPT)
                 {
                     ConfirmPendingPurchase(true);
                 }
@@ -786,7 +786,7 @@ public class HomeRoot : MonoBehaviour
                 userNameRegisterDialog.CloseDialog();
                 // Status 999 is the last value ShowEnterTutorial checks against, so after this no
                 // enter tutorial is shown; the Home scene is then reloaded.
-                UserPrefsManager.SaveTutorialStatus(999);
+                UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.COMPLETED);
                 Singleton<GlobalGameData>.I.userName = ret.content.user.name;
                 var storySceneModels = TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.USER_NAME_REGISTERED);
                 CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, transform, () =>

@@ -27,10 +27,10 @@ public class InsectUtil
 		{
 				//１：♂ ２：♀
 				switch (sex) {
-				case 1:
+				case (int)GameDef.INSECT_SEX.MALE:
 						return "♂";
 
-				case 2:
+				case (int)GameDef.INSECT_SEX.FEMALE:
 						return "♀";
 
 				default:
@@ -41,10 +41,10 @@ public class InsectUtil
 		public static Color GetSexColor (int sex)
 		{
 				switch (sex) {
-				case 1:
+				case (int)GameDef.INSECT_SEX.MALE:
 						return new Color (0f, 0f, 1f);
 
-				case 2:
+				case (int)GameDef.INSECT_SEX.FEMALE:
 						return new Color (1f, 0f, 0f);
 
 				// Unknown sex codes fall back to the male blue.

@@ -60,7 +60,7 @@ public class IntroductionRoot: MonoBehaviour
     private void ForwardNextScene() {
         // Tutorial status 10 marks registration done, so the tutorial restarts from its first step
         // in Home.
-        UserPrefsManager.SaveTutorialStatus(10);
+        UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.TEMP_REGISTER_FINISHED);
         CommonUIUtil.ChangeScene("Home");
     }
 

@@ -77,9 +77,9 @@ public class LaboField : MonoBehaviour
       // During the tutorial, progress below 60 enables only feeding, 60 to 998 enables only home,
       // and 999 or more leaves everything disabled.
       int progress = UserPrefsManager.GetTutorialStatus();
-      if (progress < 60) {
+      if (progress < (int)TutorialUtil.TUTORIAL_STATUS.LABO_LEVELUP_FINISHED) {
         fillingButton.interactable = true;
-      } else if (progress < 999) {
+      } else if (progress < (int)TutorialUtil.TUTORIAL_STATUS.COMPLETED) {
         homeButton.interactable = true;
       }
     }
@@ -137,7 +137,7 @@ public class LaboField : MonoBehaviour
     // choose the enabled buttons.
     if (userModel.level == 2) {
       // このレベルアップでチュートリアル完了
-      UserPrefsManager.SaveTutorialStatus(60);
+      UserPrefsManager.SaveTutorialStatus((int)TutorialUtil.TUTORIAL_STATUS.LABO_LEVELUP_FINISHED);
     }
     UpdateButtonEnabled();
     // storySceneModels is set only by a successful feed. The review request is asked only after
@@ -163,7 +163,7 @@ public class LaboField : MonoBehaviour
     if (url == null) {
       return;
     }
-    string text = string.Format(StringDef.GetString(StringDef.TextId.MESSAGE_REVIEW_REQUEST), "むしマスター！2");
+    string text = string.Format(StringDef.GetString(StringDef.TextId.MESSAGE_REVIEW_REQUEST), AppDef.APP_NAME);
     CommonUIUtil.OpenConfirmDialog(text, base.transform, () => {
       Application.OpenURL(url);
       UserPrefsManager.SaveReviewRequest(1);

@@ -32,7 +32,7 @@ public class LaboRoot : MonoBehaviour
     int progress = UserPrefsManager.GetTutorialStatus();
     // The entry tutorial story appears only while progress is below 60, meaning before level 2 is
     // reached.
-    if (progress < 60) {
+    if (progress < (int)TutorialUtil.TUTORIAL_STATUS.LABO_LEVELUP_FINISHED) {
       List<StorySceneModel> storySceneModels =
         TutorialUtil.GetTutorialStoryScenes(TutorialUtil.TUTORIAL_STORY_ID.SECOND_LABO);
       CommonUIUtil.OpenStoryBaloonDialog(storySceneModels, base.transform, () => {
@@ -57,7 +57,7 @@ public class LaboRoot : MonoBehaviour
       } else {
         string text = ret.error.errorString;
         // 9101 means maintenance. Its only option ends the app instead of offering a retry.
-        if (ret.error.errorCode == 9101) {
+        if (ret.error.errorCode == (int)NetworkErrorCode.ErrorCode.MAINTENANCE) {
           // メンテナンスモード中
           CommonUIUtil.OpenCommonDialog(text, base.transform, () => {
             NetworkUtil.ForceFinish();

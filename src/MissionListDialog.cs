@@ -168,14 +168,14 @@ public class MissionListDialog : Dialog {
 
 		int index = 0;
 		foreach (UserDailyMissionModel userDailyMissionModel in userDailyMissions) {
-			if (userDailyMissionModel.dailyMission.type == 31) {
+			if (userDailyMissionModel.dailyMission.type == (int)GameDef.DAILY_MISSION_TYPE.TARGET) {
 				DailyMissionListItem item = CreateTargetDailyMissionListItem(index, userDailyMissionModel);
 				missionListItems.Add (item);
 				index++;
 			}
 		}
 		foreach (UserDailyMissionModel userDailyMissionModel in userDailyMissions) {
-			if (userDailyMissionModel.dailyMission.type != 31) {
+			if (userDailyMissionModel.dailyMission.type != (int)GameDef.DAILY_MISSION_TYPE.TARGET) {
 				DailyMissionListItem item = CreateDailyMissionListItem(index, userDailyMissionModel);
 				missionListItems.Add (item);
 				index++;

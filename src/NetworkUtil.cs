@@ -16,14 +16,14 @@ public class NetworkUtil
     /// </summary>
     public static ErrorType CheckErrorCode(int errorCode)
     {
-        if (errorCode == 0)
+        if (errorCode == (int)NetworkErrorCode.ErrorCode.SUCCESS)
         {
             return ErrorType.SUCCESS;
         }
 
         // リトライ可能なエラー (リトライ可能かどうかは共通エラーコードとは大部門が異なるので注意)
-        if (errorCode == 100000 ||
-			errorCode == 100001 ||
+        if (errorCode == (int)NetworkErrorCode.ErrorCode.NETWORK_ERROR ||
+			errorCode == (int)NetworkErrorCode.ErrorCode.NETWORK_INVALID_RESPONSE ||
             (200000 <= errorCode))
         {
             return ErrorType.RETRY;

@@ -17,11 +17,11 @@ public class OptionsDialog : Dialog {
 	}
 
 	/// <summary>
-	/// The version shown is fixed text and must match the one in OpenMailer. Restore controls
+	/// The version shown is AppDef.APP_VERSION, as in OpenMailer. Restore controls
 	/// appear only when canRestore is true.
 	/// </summary>
 	public void Initialize(bool canRestore) {
-		this.versionText.text = StringDef.GetString (StringDef.TextId.TEXT_VERSION) + ": 1.2.0";
+		this.versionText.text = StringDef.GetString (StringDef.TextId.TEXT_VERSION) + ": " + AppDef.APP_VERSION;
 		this.restoreButton.gameObject.SetActive (canRestore);
 		this.restoreDescriptionText.gameObject.SetActive (canRestore);
 	}
@@ -34,7 +34,7 @@ public class OptionsDialog : Dialog {
 	public void OpenMailer() {
 		string deviceModel = SystemInfo.deviceModel;
 		string osSystem = SystemInfo.operatingSystem;
-		string version = "1.2.0";
+		string version = AppDef.APP_VERSION;
 		string language = Application.systemLanguage.ToString ();
 
 		long currentUnixTime = DateUtil.ToUnixTimeFromDateTime (System.DateTime.UtcNow);
@@ -62,7 +62,7 @@ public class OptionsDialog : Dialog {
 
 	public void OnClickTermsButton() {
 		NetworkHost host = Singleton<NetworkManager>.I.GetHost (null);
-		string url = host.appHost + "web/options/terms";
+		string url = host.appHost + AppDef.WEB_TERMS_PATH;
 		CommonUIUtil.OpenWebviewDialog (url, this.transform, null);
 	}
 

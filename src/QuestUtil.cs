@@ -84,7 +84,7 @@ public class QuestUtil {
 	public static OBSTACLE_GROUP_TYPE GetObstacleGroupType(QuestMapObstacleModel questMapObstacleModel, bool isHideInsect) {
 		// Without a hidden insect, only hide type 4 matters and gives HOLE.
 		if (!isHideInsect) {
-			if (questMapObstacleModel.hideTypes.Contains(4)) {
+			if (questMapObstacleModel.hideTypes.Contains((int)OBSTACLE_GROUP_TYPE.HOLE)) {
 				return OBSTACLE_GROUP_TYPE.HOLE;
 			}
 			return OBSTACLE_GROUP_TYPE.NONE;
@@ -145,9 +145,9 @@ public class QuestUtil {
 				return new GameMapData3();
 			case 4:
 				return new GameMapData4();
-			case 9901:
+			case TutorialUtil.TUTORIAL_QUEST_MAP_ID:
 				return new GameMapDataTutorial1();
-			case 9902:
+			case TutorialUtil.TUTORIAL_QUEST_MAP_ID2:
 				return new GameMapDataTutorial2();
 			default:
 				return null;

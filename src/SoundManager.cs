@@ -219,7 +219,7 @@ public class SoundManager : Singleton<SoundManager> {
 	public void ResumeBGM() {
 		// This skips None, which is -1. Before any music plays the value is 0, which is not an
 		// enum member.
-		if ((int)this.lastBgmIndex > -1) {
+		if ((int)this.lastBgmIndex > (int)BGM.None) {
 			this.PlayBGM (this.lastBgmIndex);
 		}
 	}

@@ -25,7 +25,7 @@ public class TargetDailyMissionListItem : DailyMissionListItem {
         rectTransform.sizeDelta = new Vector2(gameMapData.GetFieldWidth() / 2f, gameMapData.GetFieldHeight() / 2f);
 
         // 対象昆虫のイメージを表示する
-        int sex = userDailyMissionModel.dailyMission.sex != 0 ? userDailyMissionModel.dailyMission.sex : 1;
+        int sex = userDailyMissionModel.dailyMission.sex != 0 ? userDailyMissionModel.dailyMission.sex : (int)GameDef.INSECT_SEX.MALE;
         insectImage.sprite = InsectUtil.GetInsectSprite(userDailyMissionModel.dailyMission.insectId, sex, userDailyMissionModel.dailyMission.growth, userDailyMissionModel.dailyMission.colorType);
     }
 }

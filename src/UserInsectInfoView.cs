@@ -213,7 +213,7 @@ public class UserInsectInfoView : MonoBehaviour {
         int tutorialStatus = UserPrefsManager.GetTutorialStatus();
         // A tutorial status below 999 locks every button and then unlocks one step: feeding below
         // 30, evolving from 30 to 39.
-        if (tutorialStatus < 999) {
+        if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.COMPLETED) {
             // 育成編成の操作の制限を行う
             feedButton.interactable = false;
             evolveButton.interactable = false;
@@ -222,9 +222,9 @@ public class UserInsectInfoView : MonoBehaviour {
             backButton.interactable = false;
 
             // えさをあたえるボタンをチュートリアル用に有効にする
-            if (tutorialStatus < 30) {
+            if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_FEED_FINISHED) {
                 feedButton.interactable = true;
-            } else if (tutorialStatus < 40) {
+            } else if (tutorialStatus < (int)TutorialUtil.TUTORIAL_STATUS.INSECT_EVOLVE_FINISHED) {
                 // 進化ボタンをチュートリアル用に有効にする
                 evolveButton.interactable = true;
             }

@@ -21,7 +21,7 @@ public class UserNameRegisterDialog : Dialog {
     public void OnClickTermsButton() {
         var networkHost = Singleton<NetworkManager>.I.GetHost(null);
         // The terms page is on the app host returned by the network manager.
-        string url = networkHost.appHost + "web/options/terms";
+        string url = networkHost.appHost + AppDef.WEB_TERMS_PATH;
         CommonUIUtil.OpenWebviewDialog(url, this.transform, null);
     }
 
