@@ -106,7 +106,7 @@ public class GachaResultDialog : MonoBehaviour {
 
 		// 昆虫の画像の入る部分の位置を取得
 		RectTransform insectRectTransform = this.insectImage.GetComponent<RectTransform>();
-		// Stored but not read by the code shown here.
+		// Stored but never read.
 		this.originPos = (Vector2)insectRectTransform.localPosition;
 
 		// 最初は隠しておく

@@ -7,7 +7,7 @@ public class UserInsectModel
     public int id;                      //ユーザー虫ID
     public int insectId;                //虫ID
     public int growth;                   //脱皮段階
-    public int sex;                    //性別(0=オス, 1=メス)
+    public int sex;                    //性別(1=オス, 2=メス)
     public int colorId;
     public int sizeType;
     public int level;                   //現在レベル
